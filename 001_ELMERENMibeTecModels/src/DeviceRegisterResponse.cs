@@ -1,0 +1,10 @@
+using System;
+
+namespace ELMEREN.MibeTec.Models
+{
+    public class DeviceRegisterResponse : ResponseBase
+    {
+        public Int32 DeviceId { get; set; }
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace ELMEREN.MibeTec.Models
+{
+    /// <summary>
+    /// Uses the base hash and default timeout.
+    /// </summary>
+    public class GetRewardsInfoRequest : CacheableRequestBase
+    {
+    }
+}

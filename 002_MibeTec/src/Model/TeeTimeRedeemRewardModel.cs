@@ -1,0 +1,39 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using MibeTec.Common;
+using MibeTec.Service;
+using ELMEREN.MibeTec.Models;
+using Xamarin.Forms;
+
+namespace MibeTec.Model
+{
+    /// <summary>
+    /// Lists every promotion of every reward program in the pending reservation, one flat list of
+    /// options.
+    /// </summary>
+    public class TeeTimeRedeemRewardModel : ModelBase
+    {
+        /// <summary>
+        /// A promotion that costs more than its program's balance stays listed but is disabled and
+        /// shown in grey. With a balance of 40 and a cost of 50 it is disabled; when both are 50 it
+        /// is enabled.
+        /// </summary>
+        public void UpdateModel(PendingReservationResponse resvResponse)
+		{
+			RewardPromos.Clear();
+
+            var rewardPrograms = from rpr in resvResponse.RewardPrograms
+                               from rp in rpr.Promotions
+                                 select new TeeTimeRewardOptionModel { Code = rp.Code, Description = rp.Description, Id = rp.Id, Name = rp.Name, Cost = rp.Cost, IsDisabled = rpr.Balance < rp.Cost, TextColor = (rpr.Balance < rp.Cost) ? "#FF999999" : "White" };
+
+            // The query is built into a list first, so no collection change happens while the
+            // query is still being read.
+            foreach (var x in rewardPrograms.ToList())
+			{
+			    RewardPromos.Add(x);
+			}
+		}
+
+		public ObservableCollection<TeeTimeRewardOptionModel> RewardPromos { get; set; } = new ObservableCollection<TeeTimeRewardOptionModel>();
+	}
+}
