@@ -8,8 +8,8 @@ namespace ELMEREN.MibeTec.Models
     {
         public string ServerUrl
         {
-            // IsTest alone picks the host; the test host is plain http, the live host https.
-            get { return IsTest ? "http://testapi.teetimeservice.example" : "https://api.teetimeservice.example"; }
+            // MIBETEC_SERVER_URL, when set, points the app at that server; otherwise IsTest picks the host: the test host is plain http, the live host https.
+            get { return Environment.GetEnvironmentVariable("MIBETEC_SERVER_URL") ?? (IsTest ? "http://testapi.teetimeservice.example" : "https://api.teetimeservice.example"); }
         }
 
         public string BaseUrl

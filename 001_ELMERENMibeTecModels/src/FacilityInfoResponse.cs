@@ -13,6 +13,7 @@ namespace ELMEREN.MibeTec.Models
         public Address Address { get; set; }
         public Int32 AssetsVersion { get; set; }
         public Boolean MibeTecEnabled { get; set; }
+        public Boolean MibeTecEnabledForReservation { get; set; }
         public Boolean HasRewardsProgram { get; set; }
         public List<Course> Courses { get; set; }
         /// <summary>

@@ -31,6 +31,8 @@ namespace ELMEREN.MibeTec.Models
         public List<PromoCodeAdjustment> AdjustmentsByPromoCode { get; set; }
         public List<AddOnAdjustment> AddOnAdjustmentsWithBreakout { get; set; }
         public List<TeeTimesMerchantAdjustment> MerchantAdjustments { get; set; }
+        public List<TeeTimesMerchantAdjustment> CreditCardMerchantAdjustments { get; set; }
+        public List<TeeTimesMerchantAdjustment> MibeTecMerchantAdjustments { get; set; }
         public List<ReservationRewardProgram> RewardPrograms { get; set; }
         public List<StartTime> StartTimes { get; set; }
     }

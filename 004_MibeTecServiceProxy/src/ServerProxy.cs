@@ -204,6 +204,7 @@ namespace MibeTecServiceProxy
             var request = new GetTeeTimeDetailRequest
             {
                 TeeDate = TeeDateTime, 
+                TeeTimeId = TeeTimeId,
                 CourseId = CourseId, 
                 GroupSize = GroupSize,
                 PriceColumnId = PriceColumnId
@@ -470,9 +471,9 @@ namespace MibeTecServiceProxy
             return GetResponse<PendingReservationResponse>("reservation", "RemovePromoCode", request);
         }
              
-        public  async Task<CheckoutResponse> Checkout(int ReservationId)
+        public  async Task<CheckoutResponse> Checkout(int ReservationId, bool UsingMibeTec)
         {
-            var request = new CheckoutRequest{ReservationId = ReservationId};
+            var request = new CheckoutRequest{ReservationId = ReservationId, UsingMibeTec = UsingMibeTec};
             var response = await GetResponse<CheckoutResponse>("reservation", "Checkout", request);
             // Checkout also changes the customer's reservations, so that cache is cleared along
             // with availability.

@@ -39,7 +39,7 @@ namespace MibeTecServiceProxy
 
 		public static async Task<string> PostJsonAsync ( string url, object obj, TimeSpan timeout, HttpMessageHandler ModernHandler )
 		{
-			using ( HttpClient client = new HttpClient ( ModernHandler ) )
+			using ( HttpClient client = new HttpClient ( ModernHandler, false ) )
 			{
 				client.Timeout = timeout;
 				StringContent request = new StringContent ( JsonConvert.SerializeObject ( obj, Settings ), Encoding.UTF8, "application/json" );
@@ -53,7 +53,7 @@ namespace MibeTecServiceProxy
 		public static async Task<string> GetJsonAsync ( string url, TimeSpan timeout, HttpMessageHandler ModernHandler )
 		{
 
-			using ( HttpClient client = new HttpClient ( ModernHandler ) )
+			using ( HttpClient client = new HttpClient ( ModernHandler, false ) )
 			{
 				client.Timeout = timeout;
 				using ( var resp = await client.GetAsync ( url ) )

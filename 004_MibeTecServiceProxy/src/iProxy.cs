@@ -81,7 +81,7 @@ namespace MibeTecServiceProxy
         Task<PendingReservationResponse> AddRewardPromoCode(int ReservationId, int PromoCodeId);
         Task<PendingReservationResponse> RemovePromoCode(int ReservationId, int PromoCodeCustomerId);
 
-        Task<CheckoutResponse> Checkout(int ReservationId);
+        Task<CheckoutResponse> Checkout(int ReservationId, bool UsingMibeTec);
         Task<ResponseBase> CancelReservation(int ReservationId, string Notes);
         Task<ReservationResponse> GetReservations();
         Task<ReservationInfoResponse> GetReservationInfo (int ReservationId);
