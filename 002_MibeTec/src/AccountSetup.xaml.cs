@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using MibeTec.Model;
 using Plugin.Settings.Abstractions;
 using ELMEREN.MibeTec.Models;
-using MibeTec.Notifications;
 using XLabs.Platform.Device;
 using XLabs.Ioc;
 using XLabs.Platform.Services;

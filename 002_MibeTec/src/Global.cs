@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 
-using ELMEREN.MibeTec.Model;
 using ELMEREN.MibeTec.Models;
 using XLabs.Ioc;
 using MibeTec.Controls;

@@ -14,7 +14,6 @@ namespace MibeTec
 {
 	using Xamarin.Forms.Xaml;
 
-    [XamlFilePath("Home.xaml")]
 	public partial class Home : ContentPage
 	{
 		public HomeModel Model = new HomeModel();

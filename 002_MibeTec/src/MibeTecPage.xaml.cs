@@ -8,7 +8,6 @@ using Xamarin.Forms;
 
 using MibeTec.Converters;
 using MibeTec.Model;
-using ELMEREN.MibeTec.Services.Proxy;
 using ELMEREN.MibeTec.Models;
 using MibeTec.Controls;
 using AdvancedTimer.Forms.Plugin.Abstractions;

@@ -4,7 +4,6 @@ using MibeTec.Model;
 using ELMEREN.MibeTec.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MibeTec.Extensions;
 
 namespace MibeTec
 {

@@ -4,11 +4,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using ELMEREN.MibeTec.Models;
-using ELMEREN.MibeTec.Utilities;
 
 namespace MibeTec
 {
-    [XamlFilePath("Reservations.xaml")]
     public partial class Reservations : ContentPage
     {
         ReservationsModel myModel;

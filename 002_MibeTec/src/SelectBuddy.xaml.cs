@@ -2,14 +2,10 @@ using ELMEREN.MibeTec.Models;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using MibeTec.Forms;
 using MibeTec;
 using Xamarin.Forms.Xaml;
-using MibeTec.Config;
 using MibeTec.Controls;
-using MibeTec.Models;
 using MibeTec.Model;
-using MibeTec.ServiceProxy;
 
 [assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace MibeTec

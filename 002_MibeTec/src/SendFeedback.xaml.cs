@@ -1,4 +1,3 @@
-using ELMEREN.MibeTec.Contracts;
 using System;
 using Xamarin.Forms;
 

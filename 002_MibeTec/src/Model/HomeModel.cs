@@ -1,4 +1,3 @@
-using MibeTec.Localize;
 using ELMEREN.MibeTec.Models;
 using System;
 using System.Collections.ObjectModel;

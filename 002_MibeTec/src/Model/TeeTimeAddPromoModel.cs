@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using MibeTec.Common;
-using MibeTec.Service;
 using ELMEREN.MibeTec.Models;
 using Xamarin.Forms;
 

@@ -1,7 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using MibeTec.Common;
-using MibeTec.Service;
 using ELMEREN.MibeTec.Models;
 using Xamarin.Forms;
 
