@@ -25,6 +25,7 @@ namespace MibeTec
                 {
                     var apiInfo = Resolver.Resolve<IAPIInfo>();
                     _serviceProxy = new MibeTecServiceProxy.ServerProxy();
+                    _serviceProxy.MessageHandler = Resolver.Resolve<MibeTecServiceProxy.iModernHttpClientFactory>()?.GetMessageHandler();
                     _serviceProxy.APIInfo = apiInfo;
                     _serviceProxy.CustomerInfo = Session.MySession.CustomerInfo;
                     // Pins the main page at first use, so this must run after

@@ -19,6 +19,7 @@ namespace MibeTec
             myModel = new TeeTimeDetailModel();
             myModel.CourseId = teeTime.CourseId;
             myModel.CourseName = teeTime.CourseName;
+            myModel.TeeTimeId = teeTime.TeeTimeId;
             myModel.PriceColumnId = teeTime.SelectedPrice.PriceColumnId;
             myModel.PriceColumnName = teeTime.SelectedPrice.PriceColumnName;
             myModel.TeeDateTime = teeTime.TeeTime;
