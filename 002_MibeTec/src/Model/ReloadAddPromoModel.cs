@@ -54,4 +54,11 @@ namespace MibeTec.Model
         }
     }
 
+    /// <summary>
+    /// A listed promo code for a reload; the same shape as the tee time one.
+    /// </summary>
+    public class ReloadDisplayablePromoCodeModel : TeeTimeDisplayablePromoCodeModel
+    {
+    }
+
 }

@@ -218,4 +218,11 @@ namespace MibeTec.Model
             }
         }
     }
+
+    /// <summary>
+    /// One named line of a reload order; the same shape as a tee time adjustment.
+    /// </summary>
+    public class OrderAdjustments : TeeTimeAdjustments
+    {
+    }
 }

@@ -376,4 +376,13 @@ namespace MibeTec.Model
 			}
         }
     }
+
+	/// <summary>
+	/// One charge as it shows on the golfer's card or MibeTec statement.
+	/// </summary>
+	public class ReservationMerchantAdjustmentModel
+	{
+		public decimal Amount { get; set; }
+		public string NameOnStatement { get; set; }
+	}
 }

@@ -58,4 +58,15 @@ namespace MibeTec.Model
 
 		public ObservableCollection<TeeTimeDisplayablePromoCodeModel> DisplayableCodes { get; set; } = new ObservableCollection<TeeTimeDisplayablePromoCodeModel>();
 	}
+
+	/// <summary>
+	/// A promo code the server allows to be listed, for the golfer to pick instead of typing it.
+	/// </summary>
+	public class TeeTimeDisplayablePromoCodeModel
+	{
+		public int Id { get; set; }
+		public string Code { get; set; }
+		public string Name { get; set; }
+		public string Description { get; set; }
+	}
 }

@@ -304,4 +304,18 @@ namespace MibeTec.Model
 			}
 		}
 	}
+
+	public class TeeTimeAmenity
+	{
+		public string Description { get; set; }
+	}
+
+	/// <summary>
+	/// One named charge or discount line; discounts are negative.
+	/// </summary>
+	public class TeeTimeAdjustments
+	{
+		public string Name { get; set; }
+		public decimal Amount { get; set; }
+	}
 }

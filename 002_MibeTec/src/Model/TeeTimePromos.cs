@@ -53,4 +53,11 @@ namespace MibeTec.Model
 
         }
     }
+
+    /// <summary>
+    /// The promotion applied to a reload order; the same holder as a tee-time promotion.
+    /// </summary>
+    public class OrderPromos : TeeTimePromos
+    {
+    }
 }

@@ -34,4 +34,19 @@ namespace MibeTec.Model
 
 		public ObservableCollection<TeeTimeRewardOptionModel> RewardPromos { get; set; } = new ObservableCollection<TeeTimeRewardOptionModel>();
 	}
+
+    /// <summary>
+    /// A reward promotion to redeem for its cost in points. IsDisabled when the program's balance
+    /// is short; TextColor then greys it out.
+    /// </summary>
+    public class TeeTimeRewardOptionModel
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public int Cost { get; set; }
+        public bool IsDisabled { get; set; }
+        public string TextColor { get; set; }
+    }
 }

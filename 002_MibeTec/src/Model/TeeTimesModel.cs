@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
+using Xamarin.Forms;
 
 namespace MibeTec.Model
 {
@@ -89,6 +92,49 @@ namespace MibeTec.Model
         }
     }
 
+
+    /// <summary>
+    /// One bookable tee time in a list, with its prices; SelectedPrice is the one the golfer
+    /// picked.
+    /// </summary>
+    public class TeeTimeModel
+    {
+        public DateTime TeeTime { get; set; }
+        public string CourseName { get; set; }
+        public int CourseId { get; set; }
+        public string TeeTimeId { get; set; }
+        public List<TeeTimePriceModel> Prices { get; set; } = new List<TeeTimePriceModel>();
+        public TeeTimePriceModel SelectedPrice { get; set; }
+        public string Players { get; set; }
+        public ICommand BuyCommand { get; set; }
+
+        /// <summary>
+        /// The lowest price in currency format, e.g. "$25.00"; empty when there are no prices.
+        /// </summary>
+        public string Price
+        {
+            get { return Prices.Count > 0 ? Prices.Min(p => p.EffectivePrice).ToString("c") : ""; }
+        }
+
+        public Color BackgroundColor
+        {
+            get { return Color.Transparent; }
+        }
+
+        /// <summary>
+        /// The course name and the Buy button share one column: the name shows when there is one
+        /// (several courses), the button otherwise.
+        /// </summary>
+        public bool ShowCourseName
+        {
+            get { return !string.IsNullOrEmpty(CourseName); }
+        }
+
+        public bool ShowBuyButton
+        {
+            get { return !ShowCourseName; }
+        }
+    }
 
     public class TeeTimePriceModel
     {
