@@ -131,7 +131,7 @@ namespace MibeTec
 					new Setter () { Property = Button.BorderWidthProperty, Value = 1.5 },
 					new Setter () { Property = Button.BorderColorProperty, Value = Color.White },
 					new Setter () { Property = Button.TextColorProperty, Value = Color.White },
-					new Setter () { Property = BackgroundColorProperty, Value = Color.Transparent }
+					new Setter () { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent }
 				}
 			};
 

@@ -77,9 +77,9 @@ namespace MibeTec
 				string res = "";
 				switch (card.Type){
 					case CreditCardType.AMEX: res = "MibeTec.Resources.cc_amex.png"; break;
-					case CreditCardType.DISCOVER: res = "MibeTec.Resources.cc_disc.png"; break;
-					case CreditCardType.MASTERCARD: res = "MibeTec.Resources.cc_mstr.png"; break;
-					case CreditCardType.VISA: res = "MibeTec.Resources.cc_visa.png"; break;
+					case CreditCardType.Discover: res = "MibeTec.Resources.cc_disc.png"; break;
+					case CreditCardType.MasterCard: res = "MibeTec.Resources.cc_mstr.png"; break;
+					case CreditCardType.Visa: res = "MibeTec.Resources.cc_visa.png"; break;
 					default: break;
 				}
 				CurrentCardTypeImage.Source = ImageCatalog.Instance.GetImage(res);

@@ -27,7 +27,7 @@ namespace MibeTec
         private bool SlideShowOn = true;
         public bool IsRefreshing;
 
-        private MibeTecBalanceCustomerStatus currentStatus = MibeTecBalanceCustomerStatus.LaneOne;
+        private MibeTecBalanceCustomerStatus currentStatus = MibeTecBalanceCustomerStatus.Active;
 
 		bool isInitialized { get; set; }
 		bool HasMultipleCourses { get; set; }
@@ -408,9 +408,9 @@ namespace MibeTec
 				if (mibeTecBalanceResponse.Error.Number == 0)
 					Model.AccountBalance = mibeTecBalanceResponse.Balances.TotalBalance;
 				else
-					mibeTecBalanceResponse.Status = MibeTecBalanceCustomerStatus.LaneOne;
+					mibeTecBalanceResponse.Status = MibeTecBalanceCustomerStatus.Active;
 				
-				if (mibeTecBalanceResponse.Status == MibeTecBalanceCustomerStatus.Error) {
+				if (mibeTecBalanceResponse.Status == MibeTecBalanceCustomerStatus.Closed) {
 					Buttons.IsVisible = false;
 				} else {
 					var response = await Global.Instance.ServiceProxy.GetMibeTecOptions();
@@ -429,10 +429,10 @@ namespace MibeTec
 						}
 						foreach (var itm in response.Options) {
 							switch (itm.Button) {
-							case MibeTecButton.Give:
-								// LaneTwo hides Give, Pay and Tip. Only LaneThree hides Reload, so
-								// each lane keeps a different subset of buttons.
-								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.LaneTwo) {
+							case MibeTecButton.Gift:
+								// Suspended hides Give, Pay and Tip. Only PendingClosed hides Reload,
+								// so each status keeps a different subset of buttons.
+								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.Suspended) {
 									GiveStack.IsVisible = true;
 									GiveButton.Text = itm.Name;
 								} else {
@@ -440,7 +440,7 @@ namespace MibeTec
 								}
 								break;
 							case MibeTecButton.Pay:
-								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.LaneTwo) {
+								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.Suspended) {
 									PayStack.IsVisible = true;
 									PayButton.Text = itm.Name;
 								} else {
@@ -448,7 +448,7 @@ namespace MibeTec
 								}
 								break;
 							case MibeTecButton.Reload:
-								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.LaneThree) {
+								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.PendingClosed) {
 									ReloadStack.IsVisible = true;
 									ReloadButton.Text = itm.Name;
 								} else {
@@ -456,7 +456,7 @@ namespace MibeTec
 								}
 								break;
 							case MibeTecButton.Tip:
-								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.LaneTwo) {
+								if (mibeTecBalanceResponse.Status != MibeTecBalanceCustomerStatus.Suspended) {
 									TipStack.IsVisible = true;
 									TipButton.Text = itm.Name;
 								} else {
@@ -528,7 +528,7 @@ namespace MibeTec
 					Model.WeatherCondition = weatherDay.ConditionDescription;
 					// The temperature unit comes from the API settings, not from the device
 					// culture.
-					if (Global.Instance.ServiceProxy.APIInfo.TemperatureUnit == TempUnit.Celsius)
+					if (Global.Instance.ServiceProxy.APIInfo.TemperatureUnit == TempUnit.Centigrade)
 					{
 						Model.WeatherTemps = String.Format ("High/Low: {0}/{1}c", weatherDay.HighTempC, weatherDay.LowTempC);
 					}

@@ -140,8 +140,8 @@ namespace MibeTec
 				{
 
 					switch (o.Button) {
-					case MibeTecButton.Give:
-						if (gcBal.Status != MibeTecBalanceCustomerStatus.TemporaryNotRegistered) {
+					case MibeTecButton.Gift:
+						if (gcBal.Status != MibeTecBalanceCustomerStatus.Suspended) {
 							_model.GiveButtonVisible = true;
 							_model.GiveButtonName = o.Name;
 							_model.GiveButtonText = o.Description;
@@ -150,7 +150,7 @@ namespace MibeTec
 						}
 						break;
 					case MibeTecButton.Pay:
-						if (gcBal.Status != MibeTecBalanceCustomerStatus.TemporaryNotRegistered) {
+						if (gcBal.Status != MibeTecBalanceCustomerStatus.Suspended) {
 							_model.PayButtonVisible = true;
 							_model.PayButtonName = o.Name;
 							_model.PayButtonText = o.Description;
@@ -159,7 +159,7 @@ namespace MibeTec
 						}
 						break;
 					case MibeTecButton.Reload:
-						if (gcBal.Status != MibeTecBalanceCustomerStatus.PurchasePassNotActive) {
+						if (gcBal.Status != MibeTecBalanceCustomerStatus.PendingClosed) {
 							_model.ReloadButtonVisible = true;
 							_model.ReloadButtonName = o.Name;
 							_model.ReloadButtonText = o.Description;
@@ -168,7 +168,7 @@ namespace MibeTec
 						}
 						break;
 					case MibeTecButton.Tip:
-						if (gcBal.Status != MibeTecBalanceCustomerStatus.TemporaryNotRegistered) {
+						if (gcBal.Status != MibeTecBalanceCustomerStatus.Suspended) {
 							_model.TipButtonVisible = true;
 							_model.TipButtonName = o.Name;
 							_model.TipButtonText = o.Description;

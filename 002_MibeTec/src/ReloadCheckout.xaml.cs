@@ -73,7 +73,7 @@ namespace MibeTec
                 return;
             }
 
-            var result = await Global.Instance.ServiceProxy.ReloadCheckout(PendingReload.OrderId, currentCreditCard);
+            var result = await Global.Instance.ServiceProxy.ReloadCheckout(PendingReload.OrderId, currentCreditCard, null, null);
             if (result.Error != Error.None)
             {
                 await this.DisplayErrors(result.Error);
@@ -182,18 +182,17 @@ namespace MibeTec
                     case CreditCardType.AMEX:
                         imageLocation = "MibeTec.Resources.cc_amex.png";
                         break;
-                    case CreditCardType.DISCOVER:
+                    case CreditCardType.Discover:
                         imageLocation = "MibeTec.Resources.cc_disc.png";
                         break;
-                    case CreditCardType.MASTERCARD:
+                    case CreditCardType.MasterCard:
                         imageLocation = "MibeTec.Resources.cc_mstr.png";
                         break;
-                    case CreditCardType.VISA:
+                    case CreditCardType.Visa:
                         imageLocation = "MibeTec.Resources.cc_visa.png";
                         break;
                     // An unknown type leaves the path empty, so the image comes from an empty
                     // resource name.
-                    case CreditCardType.UNKNOWN:
                     default:
                         break;
                 }

@@ -301,13 +301,13 @@ namespace MibeTec
                     case CreditCardType.AMEX:
                         imageName = "MibeTec.Resources.cc_amex.png";
                         break;
-                    case CreditCardType.DISC:
+                    case CreditCardType.Discover:
                         imageName = "MibeTec.Resources.cc_disc.png";
                         break;
-                    case CreditCardType.MSTR:
+                    case CreditCardType.MasterCard:
                         imageName = "MibeTec.Resources.cc_mstr.png";
                         break;
-                    case CreditCardType.VISA:
+                    case CreditCardType.Visa:
                         imageName = "MibeTec.Resources.cc_visa.png";
                         break;
                     default:
