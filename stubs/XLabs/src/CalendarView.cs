@@ -1,6 +1,6 @@
 // Stands in for XLabs.Forms.Controls.CalendarView (package XLabs.Forms): a month calendar drawn
 // with Forms views. Tapping a day (or a host calling NotifyDateSelected) selects it and raises
-// DateSelected. Each day button's AutomationId is its date as yyyy-MM-dd.
+// DateSelected. Each day button's StyleId is its date as yyyy-MM-dd.
 using System;
 using System.Globalization;
 using Xamarin.Forms;
@@ -41,9 +41,9 @@ namespace XLabs.Forms.Controls
 
 		public CalendarView()
 		{
-			prevButton = new Button { Text = "<", AutomationId = "PrevMonth" };
+			prevButton = new Button { Text = "<", StyleId = "PrevMonth" };
 			prevButton.Clicked += (s, e) => DisplayedMonth = DisplayedMonth.AddMonths(-1);
-			nextButton = new Button { Text = ">", AutomationId = "NextMonth" };
+			nextButton = new Button { Text = ">", StyleId = "NextMonth" };
 			nextButton.Clicked += (s, e) => DisplayedMonth = DisplayedMonth.AddMonths(1);
 			monthLabel = new Label { HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Center };
 
@@ -180,7 +180,7 @@ namespace XLabs.Forms.Controls
 				dayDates[i] = date;
 				button.IsVisible = true;
 				button.Text = day.ToString(CultureInfo.CurrentCulture);
-				button.AutomationId = date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+				button.StyleId = date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 				button.IsEnabled = date >= minDate && date <= maxDate;
 
 				bool selected = selectedDate == date;
