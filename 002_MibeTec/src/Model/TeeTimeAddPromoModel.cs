@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using MibeTec.Common;
-using MibeTec.Service;
 using ELMEREN.MibeTec.Models;
 using Xamarin.Forms;
 
@@ -59,5 +57,16 @@ namespace MibeTec.Model
 		}
 
 		public ObservableCollection<TeeTimeDisplayablePromoCodeModel> DisplayableCodes { get; set; } = new ObservableCollection<TeeTimeDisplayablePromoCodeModel>();
+	}
+
+	/// <summary>
+	/// A promo code the server allows to be listed, for the golfer to pick instead of typing it.
+	/// </summary>
+	public class TeeTimeDisplayablePromoCodeModel
+	{
+		public int Id { get; set; }
+		public string Code { get; set; }
+		public string Name { get; set; }
+		public string Description { get; set; }
 	}
 }
