@@ -126,6 +126,7 @@ namespace MibeTecDroid
 				resolverContainer.Register<IMessages>(msg);
 				resolverContainer.Register<IPhone>(phone);
 				resolverContainer.Register<INotify>(notify);
+				resolverContainer.Register<ISetBadge>(new Badge());
 
 				Resolver.SetResolver(resolverContainer.GetResolver());
 
