@@ -12,6 +12,7 @@ using System.Linq;
 using System.Text;
 using Android.Content;
 using Android.OS;
+using Xamarin.Forms.Internals;
 using XLabs.Forms.Controls;
 
 namespace Xamarin.Forms.Platform.Android
