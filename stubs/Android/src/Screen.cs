@@ -34,18 +34,25 @@ namespace Xamarin.Forms.Platform.Android
 		public FormsApplicationActivity Activity { get; }
 
 		/// <summary>
-		/// Starts TActivity as Android starts an app's launcher activity: created, then OnCreate
-		/// with a Bundle, OnStart and OnResume.
+		/// Creates TActivity and starts it (Start).
 		/// </summary>
 		public static Screen Launch<TActivity>() where TActivity : FormsApplicationActivity, new()
 		{
-			var activity = Looper.MainLooper.Run(() => new TActivity());
-			var screen = new Screen(activity);
-			activity.PerformCreate(new Bundle());
-			activity.PerformStart();
-			activity.PerformResume();
-			screen.WaitIdle();
+			var screen = new Screen(Looper.MainLooper.Run(() => new TActivity()));
+			screen.Start();
 			return screen;
+		}
+
+		/// <summary>
+		/// Starts the activity as Android starts an app's launcher activity: OnCreate with a
+		/// Bundle, OnStart and OnResume.
+		/// </summary>
+		public void Start()
+		{
+			Activity.PerformCreate(new Bundle());
+			Activity.PerformStart();
+			Activity.PerformResume();
+			WaitIdle();
 		}
 
 		/// <summary>

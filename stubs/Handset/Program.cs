@@ -1,0 +1,134 @@
+// Stands in for the phone: does what Android does with the app. It creates MainActivity and
+// starts it (OnCreate with a Bundle, OnStart, OnResume), then, each time the app has settled,
+// prints the screen as text and what the app asked the device to do, and takes one command a
+// line from stdin (typed, or piped from a file):
+//   tap NAME|TEXT      tap a view by x:Name, or a button or label by its text
+//   type NAME TEXT     type TEXT into an entry
+//   row [LIST] N       pick row N (from 1) of a list
+//   swipe NAME left|right
+//   date yyyy-mm-dd    pick a day in the calendar
+//   answer BUTTON      press a button of the open alert or action sheet
+//   back               the hardware back key
+//   tab TITLE          switch to a tab
+//   push TEXT          deliver a Firebase push message with body TEXT
+//   token TOKEN        Firebase issues a new push token
+//   quit               leave the app (OnPause, OnStop) and exit; so does the end of stdin
+using System;
+using System.Globalization;
+using Android.OS;
+using Firebase.Iid;
+using Firebase.Messaging;
+using MibeTecAndroid;
+using MibeTecDroid;
+using Xamarin.Forms.Platform.Android;
+
+namespace Handset
+{
+	static class Program
+	{
+		static int intentsShown;
+
+		static void Main()
+		{
+			var screen = new Screen(Looper.MainLooper.Run(() => new MainActivity()));
+			Do(screen.Start);
+			Show(screen);
+			string line;
+			while ((line = Console.ReadLine()) != null && !screen.Activity.IsFinishing)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#"))
+					continue;
+				if (Console.IsInputRedirected)
+					Console.WriteLine("> " + line);
+				var words = line.Split(' ', 2);
+				string rest = words.Length > 1 ? words[1].Trim() : "";
+				if (words[0] == "quit")
+					break;
+				Do(() => Command(screen, words[0], rest));
+				Show(screen);
+			}
+			Do(() =>
+			{
+				screen.Activity.PerformPause();
+				screen.Activity.PerformStop();
+				screen.WaitIdle();
+			});
+		}
+
+		static void Command(Screen screen, string command, string rest)
+		{
+			var args = rest.Split(' ', 2);
+			switch (command)
+			{
+				case "tap":
+					screen.Tap(rest);
+					break;
+				case "type":
+					screen.Type(args[0], args.Length > 1 ? args[1] : "");
+					break;
+				case "row":
+					if (args.Length > 1)
+						screen.Row(int.Parse(args[1]), args[0]);
+					else
+						screen.Row(int.Parse(rest));
+					break;
+				case "swipe":
+					screen.Swipe(args[0], args.Length > 1 && args[1] == "left");
+					break;
+				case "date":
+					screen.Date(DateTime.ParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture));
+					break;
+				case "answer":
+					screen.Answer(rest);
+					break;
+				case "back":
+					screen.Back();
+					break;
+				case "tab":
+					screen.Tab(rest);
+					break;
+				case "push":
+					screen.Run(() => new GolfFirebaseMessagingService().OnMessageReceived(new RemoteMessage("handset", rest)));
+					break;
+				case "token":
+					screen.Run(() =>
+					{
+						FirebaseInstanceId.Instance.Token = rest;
+						new GolfFirebaseIIDService().OnTokenRefresh();
+					});
+					break;
+				default:
+					throw new ArgumentException("unknown command " + command + " (tap, type, row, swipe, date, answer, back, tab, push, token, quit)");
+			}
+		}
+
+		/// <summary>
+		/// Runs action; what it can't do, or what the app threw, is printed, not fatal.
+		/// </summary>
+		static void Do(Action action)
+		{
+			try
+			{
+				action();
+			}
+			catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is InvalidOperationException || ex is TimeoutException)
+			{
+				Console.WriteLine("error: " + ex.Message);
+				if (ex.InnerException != null)
+					Console.Error.WriteLine(ex.InnerException);
+			}
+		}
+
+		static void Show(Screen screen)
+		{
+			lock (screen.Intents)
+			{
+				for (; intentsShown < screen.Intents.Count; intentsShown++)
+					Console.WriteLine("device: " + screen.Intents[intentsShown]);
+			}
+			Console.Write(screen.Activity.IsFinishing ? "(the app closed)\n" : screen.Describe());
+			Console.Out.Flush();
+		}
+	}
+}
