@@ -34,7 +34,7 @@ namespace Handset
 			Do(screen.Start);
 			Show(screen);
 			string line;
-			while ((line = Console.ReadLine()) != null && !screen.Activity.IsFinishing)
+			while (!screen.Activity.IsFinishing && (line = Console.ReadLine()) != null)
 			{
 				line = line.Trim();
 				if (line.Length == 0 || line.StartsWith("#"))
