@@ -3,7 +3,7 @@
 // prints the screen as text and what the app asked the device to do, and takes one command a
 // line from stdin (typed, or piped from a file):
 //   tap NAME|TEXT      tap a view by x:Name, or a button or label by its text
-//   type NAME TEXT     type TEXT into an entry
+//   type NAME TEXT     type TEXT into an entry, named by x:Name or "its placeholder"
 //   row [LIST] N       pick row N (from 1) of a list
 //   swipe NAME left|right
 //   date yyyy-mm-dd    pick a day in the calendar
@@ -58,7 +58,10 @@ namespace Handset
 
 		static void Command(Screen screen, string command, string rest)
 		{
-			var args = rest.Split(' ', 2);
+			// A first argument with spaces (an entry's placeholder) is written in double quotes.
+			var args = rest.StartsWith("\"") && rest.IndexOf('"', 1) > 0
+				? new[] { rest.Substring(1, rest.IndexOf('"', 1) - 1), rest.Substring(rest.IndexOf('"', 1) + 1).Trim() }
+				: rest.Split(' ', 2);
 			switch (command)
 			{
 				case "tap":
@@ -115,8 +118,8 @@ namespace Handset
 			catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is InvalidOperationException || ex is TimeoutException)
 			{
 				Console.WriteLine("error: " + ex.Message);
-				if (ex.InnerException != null)
-					Console.Error.WriteLine(ex.InnerException);
+				if (!(ex is ArgumentException || ex is FormatException))
+					Console.Error.WriteLine(ex.InnerException ?? ex);
 			}
 		}
 

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace Android.OS
@@ -92,7 +93,7 @@ namespace Android.OS
 				done.Wait();
 			}
 			if (error != null)
-				throw error;
+				ExceptionDispatchInfo.Capture(error).Throw();
 		}
 
 		public T Run<T>(Func<T> func)

@@ -179,12 +179,13 @@ namespace Xamarin.Forms.Platform.Android
 		}
 
 		/// <summary>
-		/// Types text into the entry or editor named name: it gets the focus, its text becomes
-		/// text, and it loses the focus.
+		/// Types text into the entry or editor named name, or else showing name as its
+		/// placeholder: it gets the focus, its text becomes text, and it loses the focus.
 		/// </summary>
 		public void Type(string name, string text)
 		{
-			var input = Find<InputView>(name);
+			var input = Views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name)
+				?? throw new ArgumentException("no entry named " + name + " on " + Page?.GetType().Name);
 			Run(() =>
 			{
 				((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
