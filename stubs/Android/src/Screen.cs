@@ -328,6 +328,8 @@ namespace Xamarin.Forms.Platform.Android
 					return "switch" + name + ": " + (toggle.IsToggled ? "on" : "off");
 				case ListView list:
 					return "list" + name + ":";
+				case ActivityIndicator indicator:
+					return indicator.IsRunning ? "busy" + name : null;
 				case CalendarView calendar:
 					return "calendar" + name + ": " + calendar.DisplayedMonth.ToString("MMMM yyyy", CultureInfo.InvariantCulture) + ", selected " + calendar.SelectedDate?.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 				case View view when e.StyleId != null && view.GestureRecognizers.Count > 0:
