@@ -1,14 +1,11 @@
 using System;
 using System.IO;
-using System.Linq;
 using ELMEREN.MibeTec.Models;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.Extensions.Logging;
 using MibeTecServer;
 using MibeTecServiceProxy;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using XLabs.Platform.Device;
 using Xunit;
 
 namespace MibeTec.Tests
@@ -16,31 +13,23 @@ namespace MibeTec.Tests
 	/// <summary>
 	/// The server started in-process on a free port of 127.0.0.1, and the app started against it
 	/// through MainActivity on the Android stand-in, as the handset starts it. One for all UI
-	/// tests: they drive it through Screen (tap, type, row, answer, ...) in turn.
+	/// tests: they drive it through Screen (Tap, Type, Row, Answer, ...) in turn.
 	/// </summary>
 	public class AppFixture : IDisposable
 	{
-		readonly WebApplication web;
+		readonly MibeTecServerHost server;
 
 		public AppFixture()
 		{
 			DataDir = Directory.CreateTempSubdirectory("mibetec-tests-").FullName;
-			var builder = WebApplication.CreateBuilder();
-			builder.WebHost.UseUrls("http://127.0.0.1:0");
-			builder.Logging.ClearProviders();
-			web = builder.Build();
-			State = new State(Seed.Load());
-			Program.Map(web, State);
-			web.StartAsync().GetAwaiter().GetResult();
-			ServerUrl = web.Urls.First();
-			Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", ServerUrl);
+			server = MibeTecServerHost.Start();
+			Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", server.Url);
 			Environment.SetEnvironmentVariable("MIBETEC_DATA_DIR", DataDir);
 			Screen = Screen.Launch<MibeTecDroid.MainActivity>();
 			Launched = Screen.Page;
 		}
 
-		public State State { get; }
-		public string ServerUrl { get; }
+		public State State => server.State;
 		public string DataDir { get; }
 		public Screen Screen { get; }
 
@@ -60,10 +49,12 @@ namespace MibeTec.Tests
 		}
 
 		/// <summary>
-		/// Asks the server what it holds, as the app would ask it (controller/method).
+		/// Asks the server what it holds, as the app would ask it (controller/method), from this
+		/// device.
 		/// </summary>
 		public T Ask<T>(string controller, string method, RequestBase request) where T : ResponseBase
 		{
+			request.DeviceId = request.DeviceId ?? AndroidDevice.CurrentDevice.Id;
 			var answer = Program.Answer(State, State.FacilityGuid.ToString(), controller, method, WebJson.JsonSerialize(request));
 			return WebJson.JsonDeserialize<T>(answer);
 		}
@@ -72,7 +63,7 @@ namespace MibeTec.Tests
 		{
 			Screen.Activity.PerformPause();
 			Screen.Activity.PerformStop();
-			web.StopAsync().GetAwaiter().GetResult();
+			server.Dispose();
 			Directory.Delete(DataDir, true);
 		}
 	}
