@@ -6,18 +6,19 @@ using MibeTecServiceProxy;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using XLabs.Platform.Device;
-using Xunit;
 
 namespace MibeTec.Tests
 {
 	/// <summary>
 	/// The server started in-process on a free port of 127.0.0.1, and the app started against it
 	/// through MainActivity on the Android stand-in, as the handset starts it. One for all UI
-	/// tests: they drive it through Screen (Tap, Type, Row, Answer, ...) in turn.
+	/// tests: they drive it through Screen (Tap, Type, Row, Answer, ...) in turn. The collection
+	/// "App" (AppCollection) holds it.
 	/// </summary>
 	public class AppFixture : IDisposable
 	{
 		readonly MibeTecServerHost server;
+		readonly Screen screen;
 
 		public AppFixture()
 		{
@@ -25,13 +26,25 @@ namespace MibeTec.Tests
 			server = MibeTecServerHost.Start();
 			Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", server.Url);
 			Environment.SetEnvironmentVariable("MIBETEC_DATA_DIR", DataDir);
-			Screen = Screen.Launch<MibeTecDroid.MainActivity>();
-			Launched = Screen.Page;
+			screen = Screen.Launch<MibeTecDroid.MainActivity>();
+			Launched = screen.Page;
 		}
 
 		public State State => server.State;
 		public string DataDir { get; }
-		public Screen Screen { get; }
+
+		/// <summary>
+		/// The app's screen. Other tests of the collection point MIBETEC_SERVER_URL at servers
+		/// of their own, so this points it back at the fixture's server.
+		/// </summary>
+		public Screen Screen
+		{
+			get
+			{
+				Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", server.Url);
+				return screen;
+			}
+		}
 
 		/// <summary>
 		/// The page on screen once the app had settled after its start.
@@ -66,10 +79,5 @@ namespace MibeTec.Tests
 			server.Dispose();
 			Directory.Delete(DataDir, true);
 		}
-	}
-
-	[CollectionDefinition("App", DisableParallelization = true)]
-	public class AppCollection : ICollectionFixture<AppFixture>
-	{
 	}
 }

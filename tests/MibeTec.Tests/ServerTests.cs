@@ -16,7 +16,7 @@ namespace MibeTec.Tests
     /// one test at a time.
     /// </summary>
     [CollectionDefinition("App", DisableParallelization = true)]
-    public class AppCollection
+    public class AppCollection : ICollectionFixture<AppFixture>
     {
     }
 
