@@ -25,8 +25,7 @@ namespace Xamarin.Forms.Platform.Android
 		readonly HashSet<Page> watched = new HashSet<Page>();
 		List<Page> shown = new List<Page>();
 		bool showPending;
-
-		public Application Application { get; private set; }
+		Application application;
 
 		/// <summary>
 		/// The open alerts (AlertArguments) and action sheets (ActionSheetArguments), the top one
@@ -81,7 +80,7 @@ namespace Xamarin.Forms.Platform.Android
 		/// </summary>
 		public override void OnBackPressed()
 		{
-			var root = modalStack.LastOrDefault() ?? Application?.MainPage;
+			var root = modalStack.LastOrDefault() ?? application?.MainPage;
 			if (root != null && root.SendBackButtonPressed())
 				return;
 			base.OnBackPressed();
@@ -89,7 +88,7 @@ namespace Xamarin.Forms.Platform.Android
 
 		protected void LoadApplication(Application application)
 		{
-			Application = application;
+			this.application = application;
 			Application.SetCurrentApplication(application);
 			application.NavigationProxy.Inner = this;
 			application.PropertyChanged += (sender, e) =>
@@ -131,14 +130,14 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			previousState = currentState;
 			currentState = state;
-			if (Application == null)
+			if (application == null)
 				return;
 			if (previousState == State.Create && currentState == State.Start)
-				Application.SendStart();
+				application.SendStart();
 			else if (previousState == State.Restart && currentState == State.Start)
-				Application.SendResume();
+				application.SendResume();
 			else if (previousState == State.Pause && currentState == State.Stop)
-				Application.SendSleep();
+				application.SendSleep();
 		}
 
 		/// <summary>
@@ -157,7 +156,7 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			showPending = false;
 			var pages = new List<Page>();
-			for (var page = modalStack.LastOrDefault() ?? Application.MainPage; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
+			for (var page = modalStack.LastOrDefault() ?? application.MainPage; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
 				pages.Add(page);
 			foreach (var page in Enumerable.Reverse(shown).Where(p => !pages.Contains(p)))
 				page.SendDisappearing();
