@@ -76,10 +76,19 @@ namespace Xamarin.Forms.Platform.Android
 		}
 
 		/// <summary>
-		/// The back key goes to the page on top; when no page handles it, the activity finishes.
+		/// The back key closes the open alert or action sheet (no button pressed), else goes to
+		/// the page on top; when no page handles it, the activity finishes.
 		/// </summary>
 		public override void OnBackPressed()
 		{
+			var dialog = Dialogs.LastOrDefault();
+			if (dialog != null)
+			{
+				Dialogs.Remove(dialog);
+				(dialog as AlertArguments)?.SetResult(false);
+				(dialog as ActionSheetArguments)?.SetResult(null);
+				return;
+			}
 			var root = modalStack.LastOrDefault() ?? application?.MainPage;
 			if (root != null && root.SendBackButtonPressed())
 				return;
