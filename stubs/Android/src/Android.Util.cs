@@ -1,6 +1,5 @@
 // Stands in for Android.Util (Mono.Android): the log (logcat; here the debug trace, unseen unless
 // a debugger listens) and the display metrics of a 480 dpi phone screen.
-
 namespace Android.Util
 {
 	public static class Log
