@@ -7,7 +7,6 @@
 // open until the host answers them (Dialogs, Answer).
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.OS;
