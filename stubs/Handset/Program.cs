@@ -13,6 +13,7 @@
 //   push TEXT          deliver a Firebase push message with body TEXT
 //   token TOKEN        Firebase issues a new push token
 //   quit               leave the app (OnPause, OnStop) and exit; so does the end of stdin
+// Started with --wallet, it runs the app as a build that enables the wallet.
 using System;
 using System.Globalization;
 using Android.OS;
@@ -28,10 +29,17 @@ namespace Handset
 	{
 		static int intentsShown;
 
-		static void Main()
+		static void Main(string[] args)
 		{
 			var screen = new Screen(Looper.MainLooper.Run(() => new MainActivity()));
-			Do(screen.Start);
+			// --wallet: the app as a build that enables the MibeTec wallet (this facility's AppInfo
+			// keeps it off), set before the first page.
+			Do(() => screen.Start(Array.IndexOf(args, "--wallet") < 0 ? null : () => {
+				var apiInfo = XLabs.Ioc.Resolver.Resolve<ELMEREN.MibeTec.Models.IAPIInfo>();
+				apiInfo.MibeTecEnabled = true;
+				apiInfo.MibeTecDisplayName = "MibeTec";
+				apiInfo.MibeTecShortName = "MibeTec";
+			}));
 			Show(screen);
 			string line;
 			while (!screen.Activity.IsFinishing && (line = Console.ReadLine()) != null)

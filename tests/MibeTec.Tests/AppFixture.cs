@@ -26,7 +26,13 @@ namespace MibeTec.Tests
 			server = MibeTecServerHost.Start();
 			Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", server.Url);
 			Environment.SetEnvironmentVariable("MIBETEC_DATA_DIR", DataDir);
-			screen = Screen.Launch<MibeTecDroid.MainActivity>();
+			// The wallet's jobs are tried as a build that enables it: set before the first page.
+			screen = Screen.Launch<MibeTecDroid.MainActivity>(() => {
+				var apiInfo = XLabs.Ioc.Resolver.Resolve<IAPIInfo>();
+				apiInfo.MibeTecEnabled = true;
+				apiInfo.MibeTecDisplayName = "MibeTec";
+				apiInfo.MibeTecShortName = "MibeTec";
+			});
 			Launched = screen.Page;
 		}
 

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 
@@ -51,7 +52,8 @@ namespace Android.OS
 
 		Looper()
 		{
-			thread = new Thread(Loop) { IsBackground = true, Name = "main" };
+			// The phone's locale: en-US, whatever this machine's is.
+			thread = new Thread(Loop) { IsBackground = true, Name = "main", CurrentCulture = new CultureInfo("en-US"), CurrentUICulture = new CultureInfo("en-US") };
 			thread.Start();
 		}
 

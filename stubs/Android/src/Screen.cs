@@ -36,20 +36,23 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>
 		/// Creates TActivity and starts it (Start).
 		/// </summary>
-		public static Screen Launch<TActivity>() where TActivity : FormsApplicationActivity, new()
+		public static Screen Launch<TActivity>(Action created = null) where TActivity : FormsApplicationActivity, new()
 		{
 			var screen = new Screen(Looper.MainLooper.Run(() => new TActivity()));
-			screen.Start();
+			screen.Start(created);
 			return screen;
 		}
 
 		/// <summary>
 		/// Starts the activity as Android starts an app's launcher activity: OnCreate with a
-		/// Bundle, OnStart and OnResume.
+		/// Bundle, OnStart and OnResume; created, if given, runs on the main loop between OnCreate
+		/// and OnStart, before the first page.
 		/// </summary>
-		public void Start()
+		public void Start(Action created = null)
 		{
 			Activity.PerformCreate(new Bundle());
+			if (created != null)
+				Looper.MainLooper.Run(created);
 			Activity.PerformStart();
 			Activity.PerformResume();
 			WaitIdle();
