@@ -68,11 +68,35 @@ namespace MibeTec.Tests
 		}
 
 		/// <summary>
+		/// Signs a new player up through AccountSetup and AccountSignUp, skipping the card, and
+		/// leaves the app on Home; returns the new account's email address.
+		/// </summary>
+		public string SignedInAsNew(string firstName = "Pat", string lastName = "Golfer")
+		{
+			var email = firstName.ToLowerInvariant() + "." + Guid.NewGuid().ToString("N") + "@example.com";
+			SignedOut();
+			Screen.Tap("SignUpButton");
+			Screen.Type("First Name", firstName);
+			Screen.Type("Last Name", lastName);
+			Screen.Type("Email Address", email);
+			Screen.Type("Password", "secret1");
+			Screen.Tap("NextButton");
+			Screen.Tap("SkipLink");
+			return email;
+		}
+
+		/// <summary>
 		/// Asks the server what it holds, as the app would ask it (controller/method), from this
-		/// device.
+		/// device, as the customer signed in on it unless the request names one.
 		/// </summary>
 		public T Ask<T>(string controller, string method, RequestBase request) where T : ResponseBase
 		{
+			var customer = MibeTec.Session.MySession.CustomerInfo;
+			if (request.AuthentificationToken == null && customer != null)
+			{
+				request.CustomerID = customer.CustomerId;
+				request.AuthentificationToken = customer.AuthenticationToken;
+			}
 			request.DeviceId = request.DeviceId ?? AndroidDevice.CurrentDevice.Id;
 			var answer = Program.Answer(State, State.FacilityGuid.ToString(), controller, method, WebJson.JsonSerialize(request));
 			return WebJson.JsonDeserialize<T>(answer);

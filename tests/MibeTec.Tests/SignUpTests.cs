@@ -20,17 +20,8 @@ namespace MibeTec.Tests
 		[Fact]
 		public void SignUpLeadsToHome()
 		{
-			var email = "pat." + Guid.NewGuid().ToString("N") + "@example.com";
-			app.SignedOut();
+			var email = app.SignedInAsNew();
 			var screen = app.Screen;
-			screen.Tap("SignUpButton");
-			screen.Type("First Name", "Pat");
-			screen.Type("Last Name", "Golfer");
-			screen.Type("Email Address", email);
-			screen.Type("Password", "secret1");
-			screen.Tap("NextButton");
-			Assert.IsType<AccountSignUpFinal>(screen.Page);
-			screen.Tap("SkipLink");
 
 			Assert.IsType<Home>(screen.Page);
 			var facility = app.Ask<FacilityInfoResponse>("facility", "GetFacilityInfo", new GetFacilityInfoRequest());
