@@ -65,7 +65,8 @@ namespace MibeTec.Controls
             {
                 // The checks below read the model, not e.NewTextValue, so the bound number must
                 // already hold the typed text.
-                ccTypeImage.Source = GetCCTypeImage(myModel.TryGetCardType(e.NewTextValue));
+                myModel.CardType = myModel.TryGetCardType(e.NewTextValue);
+                ccTypeImage.Source = GetCCTypeImage(myModel.CardType);
                 //Check length of this guy and add spaces when we hit certain numbers
                 if (myModel.CreditCardNumber.Length == 4)
                 {
