@@ -33,6 +33,8 @@ namespace MibeTec
 				await nav.PopToRootAsync ();
 				return;
 			}
+			// A popped page's navigation is detached from the stack; the page that stays keeps it.
+			nav = page.Navigation;
 			while (nav.NavigationStack.Count > 0 && nav.NavigationStack.Last () != page)
 				await nav.PopAsync ();
 		}

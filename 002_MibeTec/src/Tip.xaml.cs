@@ -109,6 +109,7 @@ namespace MibeTec
 
         private async void ReloadButton_Clicked(object sender, EventArgs e)
         {
+            INavigationHelpers.PopToPage = this;
             await Navigation.PushAsync(new Reload());
         }
 

@@ -3,7 +3,7 @@
 // prints the screen as text and what the app asked the device to do, and takes one command a
 // line from stdin (typed, or piped from a file):
 //   tap NAME|TEXT      tap a view by x:Name, or a button or label by its text
-//   type NAME TEXT     type TEXT into an entry, named by x:Name or "its placeholder"
+//   type NAME TEXT     type TEXT into an entry, named by x:Name, "its placeholder" or "the label before it"
 //   row [LIST] N       pick row N (from 1) of a list
 //   swipe NAME left|right
 //   date yyyy-mm-dd    pick a day in the calendar

@@ -183,11 +183,14 @@ namespace Xamarin.Forms.Platform.Android
 
 		/// <summary>
 		/// Types text into the entry or editor named name, or else showing name as its
-		/// placeholder: it gets the focus, its text becomes text, and it loses the focus.
+		/// placeholder, or else the first one after a label showing name: it gets the focus, its
+		/// text becomes text, and it loses the focus.
 		/// </summary>
 		public void Type(string name, string text)
 		{
-			var input = Views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name)
+			var views = Views;
+			var input = views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name)
+				?? views.SkipWhile(e => !(e is Label label && LabelText(label) == name)).OfType<InputView>().FirstOrDefault()
 				?? throw new ArgumentException("no entry named " + name + " on " + Page?.GetType().Name);
 			Run(() =>
 			{
