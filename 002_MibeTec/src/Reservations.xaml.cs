@@ -70,6 +70,8 @@ namespace MibeTec
                 await this.DisplayErrors(result.Error);
 
                 myModel.IsWaiting = false;
+
+                return;
             }
 
             stkError.IsVisible = false;
