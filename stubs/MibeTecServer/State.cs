@@ -117,15 +117,6 @@ namespace MibeTecServer
             }
         }
 
-        /// <summary>
-        /// Sets the wallet status of the account with that email address, as the facility's staff do.
-        /// </summary>
-        public void SetStatus(string emailAddress, MibeTecBalanceCustomerStatus status)
-        {
-            lock (this)
-                ByEmail(emailAddress).Status = status;
-        }
-
         static DateTime Now { get { return DateTime.Now; } }
         int NextId() { return ++lastId; }
         public static ResponseBase Fail(Error e) { return new ResponseBase { Error = e }; }

@@ -28,17 +28,11 @@ namespace MibeTec.Tests
 		}
 
 		/// <summary>
-		/// The player leaves the app and comes back to it (which wipes the proxy's cache), then
-		/// opens Home again.
+		/// The player leaves the app and comes back to it, and opens Home again.
 		/// </summary>
 		void CameBackToHome()
 		{
-			var activity = app.Screen.Activity;
-			activity.PerformPause();
-			activity.PerformStop();
-			activity.PerformRestart();
-			activity.PerformStart();
-			activity.PerformResume();
+			app.LeaveAndReturn();
 			app.Screen.Tab("Me");
 			app.Screen.Tab("Home");
 		}
@@ -83,10 +77,7 @@ namespace MibeTec.Tests
 			File.WriteAllText(marker, "");
 
 			var slot = app.Ask<TeeTimesResponse>("teetime", "GetTeeTimes", new GetTeeTimesRequest { TeeDate = DateTime.Today.AddDays(1) }).TeeTimes.First(t => t.GroupSize == "1-4");
-			var hold = app.Ask<PendingReservationResponse>("teetime", "HoldTeeTime", new HoldTeeTimeRequest { TeeDateTime = slot.TeeDateTime, TeeTimeId = slot.TeeTimeId, CourseId = slot.CourseId, GroupSize = 2, PriceColumnId = slot.ValidPrices[0].PriceColumnId });
-			app.Ask<SaveCreditCardResponse>("customer", "SaveCreditCard", new SaveCreditCardRequest { Number = "4111111111111111", ExpMonth = 12, ExpYear = DateTime.Today.Year + 2, FirstName = "Pat", LastName = "Golfer", PostalCode = "97477" });
-			var booked = app.Ask<CheckoutResponse>("reservation", "Checkout", new CheckoutRequest { ReservationId = hold.ReservationId, UsingMibeTec = false });
-			Assert.Equal(0, booked.Error.Number);
+			var booked = app.Book(slot, 2);
 			CameBackToHome();
 			screen.Tap("lblBookings");
 			Assert.Contains($"2 Players for {booked.TotalAmount.ToString("c", US)}", screen.Describe());
@@ -99,7 +90,10 @@ namespace MibeTec.Tests
 		[InlineData(MibeTecBalanceCustomerStatus.Closed, "")]
 		public void WalletButtonsFollowTheCustomersStatus(MibeTecBalanceCustomerStatus status, string shown)
 		{
-			app.State.SetStatus(app.SignedInAsNew(), status);
+			app.SignedInAsNew();
+			var customer = Session.MySession.CustomerInfo;
+			app.State.Authenticate(new GetMibeTecBalanceRequest { CustomerID = customer.CustomerId, AuthentificationToken = customer.AuthenticationToken }, out var account);
+			account.Status = status;
 			CameBackToHome();
 
 			var views = app.Screen.Views;

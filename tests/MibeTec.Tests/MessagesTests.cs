@@ -34,8 +34,9 @@ namespace MibeTec.Tests
 
 		void Push(string body)
 		{
-			// Home pages of earlier sign-ins, which a phone would have collected, would refresh
-			// too and take the fresh messages from the cache before the Home on screen.
+			// Home pages of earlier sign-ins stay subscribed until they are collected: they would
+			// refresh too, and the one that fetches first leaves the others a cached answer, which
+			// Home does not show.
 			GC.Collect();
 			GC.WaitForPendingFinalizers();
 			app.Screen.Run(() => new GolfFirebaseMessagingService().OnMessageReceived(new RemoteMessage("facility", body)));

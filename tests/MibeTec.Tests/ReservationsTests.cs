@@ -35,9 +35,9 @@ namespace MibeTec.Tests
 			Assert.Contains("No Reservations", screen.Describe());
 			screen.Back();
 
-			var first = Book(FreeSlot(3), 2);
-			var second = Book(FreeSlot(3), 3);
-			LeaveAndReturn();
+			var first = app.Book(FreeSlot(3), 2);
+			var second = app.Book(FreeSlot(3), 3);
+			app.LeaveAndReturn();
 			screen.Tap("MyReservations");
 			Assert.Equal(new[] { first.TeeTimeTeeDateTime.ToString("g", us), "2", first.TotalAmount.ToString("c", us) }, screen.RowTexts(1).Where((t, i) => i % 2 == 1));
 			screen.Row(2);
@@ -65,8 +65,8 @@ namespace MibeTec.Tests
 		{
 			app.SignedInAsNew();
 			var slot = FreeSlot(4);
-			Book(slot, 2);
-			LeaveAndReturn();
+			app.Book(slot, 2);
+			app.LeaveAndReturn();
 			var screen = app.Screen;
 			screen.Tap("lblBookings");
 			screen.Tap("stkBooking");
@@ -93,8 +93,8 @@ namespace MibeTec.Tests
 		public void CancelRefusedShowsTheServersMessage()
 		{
 			app.SignedInAsNew();
-			var booking = Book(FreeSlot(5), 1);
-			LeaveAndReturn();
+			var booking = app.Book(FreeSlot(5), 1);
+			app.LeaveAndReturn();
 			var screen = app.Screen;
 			screen.Tab("Me");
 			screen.Tap("MyReservations");
@@ -117,7 +117,7 @@ namespace MibeTec.Tests
 			app.SignedInAsNew();
 			var screen = app.Screen;
 			screen.Tab("Me");
-			LeaveAndReturn();
+			app.LeaveAndReturn();
 			try
 			{
 				Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", "http://127.0.0.1:9");
@@ -182,33 +182,6 @@ namespace MibeTec.Tests
 		List<ReservationSummary> Reservations()
 		{
 			return app.Ask<ReservationResponse>("reservation", "GetReservations", new GetReservationsRequest()).Reservations;
-		}
-
-		/// <summary>
-		/// Books the slot for the signed-in player as the booking pages do: hold, card, checkout by
-		/// card.
-		/// </summary>
-		CheckoutResponse Book(SearchTeeTime slot, int players)
-		{
-			app.Ask<SaveCreditCardResponse>("customer", "SaveCreditCard", new SaveCreditCardRequest { Number = "4111111111111111", FirstName = "Pat", LastName = "Golfer", ExpMonth = 12, ExpYear = DateTime.Today.Year + 2, PostalCode = "97401" });
-			var hold = app.Ask<PendingReservationResponse>("teetime", "HoldTeeTime", new HoldTeeTimeRequest { TeeDateTime = slot.TeeDateTime, TeeTimeId = slot.TeeTimeId, CourseId = slot.CourseId, GroupSize = players, PriceColumnId = slot.ValidPrices[0].PriceColumnId });
-			var booking = app.Ask<CheckoutResponse>("reservation", "Checkout", new CheckoutRequest { ReservationId = hold.ReservationId, UsingMibeTec = false });
-			Assert.Equal(0, booking.Error.Number);
-			return booking;
-		}
-
-		/// <summary>
-		/// The player leaves the app and comes back to it; the app then drops what it had cached.
-		/// </summary>
-		void LeaveAndReturn()
-		{
-			var activity = app.Screen.Activity;
-			activity.PerformPause();
-			activity.PerformStop();
-			activity.PerformRestart();
-			activity.PerformStart();
-			activity.PerformResume();
-			app.Screen.WaitIdle();
 		}
 	}
 }

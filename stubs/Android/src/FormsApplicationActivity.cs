@@ -104,6 +104,8 @@ namespace Xamarin.Forms.Platform.Android
 				if (e.PropertyName == nameof(Application.MainPage))
 				{
 					modalStack.Clear();
+					// The replaced pages are let go, as Android disposes their renderers.
+					watched.Clear();
 					ShowLater();
 				}
 			};

@@ -1,0 +1,39 @@
+using System;
+using ELMEREN.MibeTec.Models;
+using Xunit;
+
+namespace MibeTec.Tests
+{
+	/// <summary>
+	/// What the player does outside the pages, for tests of several areas.
+	/// </summary>
+	public static class AppSteps
+	{
+		/// <summary>
+		/// Books the slot for the signed-in player as the booking pages do: hold, card, checkout by
+		/// card.
+		/// </summary>
+		public static CheckoutResponse Book(this AppFixture app, SearchTeeTime slot, int players)
+		{
+			app.Ask<SaveCreditCardResponse>("customer", "SaveCreditCard", new SaveCreditCardRequest { Number = "4111111111111111", FirstName = "Pat", LastName = "Golfer", ExpMonth = 12, ExpYear = DateTime.Today.Year + 2, PostalCode = "97401" });
+			var hold = app.Ask<PendingReservationResponse>("teetime", "HoldTeeTime", new HoldTeeTimeRequest { TeeDateTime = slot.TeeDateTime, TeeTimeId = slot.TeeTimeId, CourseId = slot.CourseId, GroupSize = players, PriceColumnId = slot.ValidPrices[0].PriceColumnId });
+			var booking = app.Ask<CheckoutResponse>("reservation", "Checkout", new CheckoutRequest { ReservationId = hold.ReservationId, UsingMibeTec = false });
+			Assert.Equal(0, booking.Error.Number);
+			return booking;
+		}
+
+		/// <summary>
+		/// The player leaves the app and comes back to it; the app then drops what it had cached.
+		/// </summary>
+		public static void LeaveAndReturn(this AppFixture app)
+		{
+			var activity = app.Screen.Activity;
+			activity.PerformPause();
+			activity.PerformStop();
+			activity.PerformRestart();
+			activity.PerformStart();
+			activity.PerformResume();
+			app.Screen.WaitIdle();
+		}
+	}
+}
