@@ -103,6 +103,7 @@ namespace MibeTecServer
         public Guid FacilityGuid { get { return seed.Guid; } }
         public TimeSpan HoldTime { get; set; }
         public List<Device> Devices { get; } = new List<Device>();
+        public List<string> Feedback { get { return feedback; } }
 
         /// <summary>
         /// Adds a facility message (unread for everyone) while the server runs.

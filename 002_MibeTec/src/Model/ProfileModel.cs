@@ -179,7 +179,7 @@ namespace MibeTec.Model
 
         /// <summary>
         /// Null strings from the record become empty strings, and a birthday part of zero becomes
-        /// null. It always clears the current card and sets HasMibeTec to true.
+        /// null. It always clears the current card; HasMibeTec stays as the page set it.
         /// </summary>
         public void SetValues(ELMEREN.MibeTec.Models.CustomerInfo ci)
         {
@@ -191,7 +191,6 @@ namespace MibeTec.Model
             BirthdayDay = ci.Birthday.Day != 0 ? ci.Birthday.Day : (int?)null;
             BirthdayYear = ci.Birthday.Year != 0 ? ci.Birthday.Year : (int?)null;
             CurrentCard = "";
-            HasMibeTec = true;
             Phone = ci.Phone ?? "";
         }
 	}
