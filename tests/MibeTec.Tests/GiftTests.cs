@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ELMEREN.MibeTec.Models;
 using MibeTec.Model;
-using Xamarin.Forms;
 using Xunit;
 
 namespace MibeTec.Tests

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ELMEREN.MibeTec.Models;
 using MibeTec.Model;
-using Xamarin.Forms;
 using Xunit;
 
 namespace MibeTec.Tests
@@ -41,13 +40,14 @@ namespace MibeTec.Tests
 			Assert.Contains(email, screen.Describe());
 
 			screen.Tap("EditProfile");
-			screen.Type("FirstName", "Patricia");
-			screen.Type("PostalCode", "97405");
+			screen.Type("FIRST NAME", "Patricia");
+			screen.Type("POSTAL CODE", "97405");
 			screen.Tap("SaveButton");
 			Assert.IsType<Profile>(screen.Page);
 			Assert.Contains("Patricia Golfer", screen.Describe());
 			screen.Tap("EditProfile");
-			Assert.Equal(("Patricia", "97405"), (screen.Find<Entry>("FirstName").Text, screen.Find<Entry>("PostalCode").Text));
+			Assert.Contains("FIRST NAME\nentry: \"Patricia\"", screen.Describe());
+			Assert.Contains("POSTAL CODE\nentry: \"97405\"", screen.Describe());
 			Assert.Equal(("Patricia", "97405"), (Customer().FirstName, Customer().PostalCode));
 			screen.Back();
 		}
