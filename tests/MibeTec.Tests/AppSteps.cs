@@ -1,14 +1,27 @@
 using System;
 using ELMEREN.MibeTec.Models;
+using MibeTecServer;
 using Xunit;
 
 namespace MibeTec.Tests
 {
 	/// <summary>
-	/// What the player does outside the pages, for tests of several areas.
+	/// What the player does outside the pages, and the server's side of it, for tests of several areas.
 	/// </summary>
 	public static class AppSteps
 	{
+		/// <summary>
+		/// The server's account of the customer signed in on the app, to read or change behind
+		/// the app's back: the app's cached answers are dropped, as if they had aged out.
+		/// </summary>
+		public static Account Customer(this AppFixture app)
+		{
+			Global.Instance.ServiceProxy.ClearCache();
+			var customer = Session.MySession.CustomerInfo;
+			app.State.Authenticate(new GetMibeTecBalanceRequest { CustomerID = customer.CustomerId, AuthentificationToken = customer.AuthenticationToken }, out var account);
+			return account;
+		}
+
 		/// <summary>
 		/// Books the slot for the signed-in player as the booking pages do: hold, card, checkout by
 		/// card.

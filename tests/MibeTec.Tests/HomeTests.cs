@@ -91,9 +91,7 @@ namespace MibeTec.Tests
 		public void WalletButtonsFollowTheCustomersStatus(MibeTecBalanceCustomerStatus status, string shown)
 		{
 			app.SignedInAsNew();
-			var customer = Session.MySession.CustomerInfo;
-			app.State.Authenticate(new GetMibeTecBalanceRequest { CustomerID = customer.CustomerId, AuthentificationToken = customer.AuthenticationToken }, out var account);
-			account.Status = status;
+			app.Customer().Status = status;
 			CameBackToHome();
 
 			var views = app.Screen.Views;

@@ -4,7 +4,6 @@ using System.Linq;
 using ELMEREN.MibeTec.Models;
 using MibeTec.Controls;
 using MibeTec.Model;
-using MibeTecServer;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -23,18 +22,6 @@ namespace MibeTec.Tests
 		public WalletTests(AppFixture app)
 		{
 			this.app = app;
-		}
-
-		/// <summary>
-		/// The server's account of the customer signed in on the app, to read or change behind
-		/// the app's back: the app's cached answers are dropped, as if they had aged out.
-		/// </summary>
-		Account Customer()
-		{
-			Global.Instance.ServiceProxy.ClearCache();
-			var customer = Session.MySession.CustomerInfo;
-			app.State.Authenticate(new GetMibeTecBalanceRequest { CustomerID = customer.CustomerId, AuthentificationToken = customer.AuthenticationToken }, out var account);
-			return account;
 		}
 
 		decimal Shown(string name)
@@ -57,7 +44,7 @@ namespace MibeTec.Tests
 			Assert.Contains("No Transactions", screen.Describe());
 			screen.Back();
 
-			var account = Customer();
+			var account = app.Customer();
 			account.Loaded = 60;
 			app.Ask<PaymentConfirmationResponse>("customer", "Payment", new PaymentRequest { Amount = 10, Notes = "" });
 			app.Ask<PaymentConfirmationResponse>("customer", "Payment", new PaymentRequest { TipAmount = 3, Notes = "" });
@@ -83,7 +70,7 @@ namespace MibeTec.Tests
 		public void PayFortyWithTwentyPercentTipDebitsFortyEight()
 		{
 			app.SignedInAsNew();
-			Customer().Loaded = 100;
+			app.Customer().Loaded = 100;
 			var screen = app.Screen;
 			screen.Tab("MibeTec");
 			screen.Tap("PayButton");
@@ -100,7 +87,7 @@ namespace MibeTec.Tests
 
 			Assert.IsType<MibeTecPage>(screen.Page);
 			Assert.Equal(52m, Shown("AmountDisplay"));
-			var last = Customer().Transactions.Last();
+			var last = app.Customer().Transactions.Last();
 			Assert.Equal(("Payment", 40m, 8m), (last.Type, last.Amount, last.TipAmount));
 		}
 
@@ -108,7 +95,7 @@ namespace MibeTec.Tests
 		public void TipFiveDebitsFive()
 		{
 			app.SignedInAsNew();
-			Customer().Loaded = 20;
+			app.Customer().Loaded = 20;
 			var screen = app.Screen;
 			screen.Tab("MibeTec");
 			screen.Tap("TipButton");
@@ -119,7 +106,7 @@ namespace MibeTec.Tests
 			screen.Answer("OK");
 
 			Assert.Equal(15m, Shown("AmountDisplay"));
-			var last = Customer().Transactions.Last();
+			var last = app.Customer().Transactions.Last();
 			Assert.Equal(("Tip", 0m, 5m), (last.Type, last.Amount, last.TipAmount));
 		}
 
@@ -166,7 +153,7 @@ namespace MibeTec.Tests
 
 			Assert.IsType<Pay>(screen.Page);
 			Assert.True(screen.Find<Button>("PayButton").IsEnabled);
-			var account = Customer();
+			var account = app.Customer();
 			Assert.Equal(125m, account.Loaded + account.Lots.Sum(l => l.Balance));
 			Assert.Equal("Reload", account.Transactions.Last().Type);
 		}
@@ -179,7 +166,7 @@ namespace MibeTec.Tests
 		public void WalletButtonsFollowTheStatus(MibeTecBalanceCustomerStatus status, string buttons)
 		{
 			app.SignedInAsNew();
-			Customer().Status = status;
+			app.Customer().Status = status;
 			var screen = app.Screen;
 			screen.Tab("MibeTec");
 
