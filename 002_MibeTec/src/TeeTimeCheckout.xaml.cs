@@ -215,10 +215,11 @@ namespace MibeTec
         protected override bool OnBackButtonPressed()
         {
             myModel.IsWaiting = true;
-            // If the page found is the TeeTimeAddOns page, hand it the current reservation;
+            // If the previous page is the TeeTimeAddOns page, hand it the current reservation;
             // otherwise release the hold on the current resv.
             TeeTimeAddOns prevPage = Navigation.NavigationStack
                     .Reverse()
+                    .Skip(1)
                     .FirstOrDefault() as TeeTimeAddOns;
             if (prevPage != null) {
                 prevPage.resvResponse = this.resvResponse;

@@ -4,7 +4,7 @@
 // line from stdin (typed, or piped from a file):
 //   tap NAME|TEXT      tap a view by x:Name, or a button or label by its text
 //   type NAME TEXT     type TEXT into an entry, named by x:Name or "its placeholder"
-//   row [LIST] N       pick row N (from 1) of a list
+//   row [LIST] N [TEXT] pick row N (from 1) of a list, or tap TEXT (a name or text) in it
 //   swipe NAME left|right
 //   date yyyy-mm-dd    pick a day in the calendar
 //   answer BUTTON      press a button of the open alert or action sheet
@@ -16,6 +16,7 @@
 // Started with --wallet, it runs the app as a build that enables the wallet.
 using System;
 using System.Globalization;
+using System.Linq;
 using Android.OS;
 using Firebase.Iid;
 using Firebase.Messaging;
@@ -79,10 +80,11 @@ namespace Handset
 					screen.Type(args[0], args.Length > 1 ? args[1] : "");
 					break;
 				case "row":
-					if (args.Length > 1)
-						screen.Row(int.Parse(args[1]), args[0]);
-					else
-						screen.Row(int.Parse(rest));
+					// row [LIST] N [TEXT]: the list's name comes first unless it is a number.
+					var words = rest.Split(' ', 3);
+					var listName = int.TryParse(words[0], out _) ? null : words[0];
+					var after = listName == null ? rest.Split(' ', 2) : words.Skip(1).ToArray();
+					screen.Row(int.Parse(after[0]), listName, after.Length > 1 ? after[1] : null);
 					break;
 				case "swipe":
 					screen.Swipe(args[0], args.Length > 1 && args[1] == "left");

@@ -4,7 +4,8 @@
 // screen changes (MainPage set, a push or pop, a modal push or pop, a tab switched) the pages
 // leaving get Disappearing and the pages coming get IsPlatformEnabled and Appearing; it keeps
 // the modal stack, as Android's platform does, and holds the alerts and action sheets the pages
-// open until the host answers them (Dialogs, Answer).
+// open until the host answers them (Dialogs, Answer). As the scroll view renderer does, a scroll
+// view on a page shown scrolls when asked (ScrollToAsync) and reports the scroll finished.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -173,11 +174,31 @@ namespace Xamarin.Forms.Platform.Android
 				if (page is IPageContainer<Page> && watched.Add(page))
 					page.PropertyChanged += (sender, e) => { if (e.PropertyName == "CurrentPage") ShowLater(); };
 				page.IsPlatformEnabled = true;
+				foreach (var scroll in Descendants(page).OfType<ScrollView>())
+				{
+					scroll.ScrollToRequested -= OnScrollToRequested;
+					scroll.ScrollToRequested += OnScrollToRequested;
+				}
 			}
 			var coming = pages.Where(p => !shown.Contains(p)).ToList();
 			shown = pages;
 			foreach (var page in coming)
 				page.SendAppearing();
+		}
+
+		static IEnumerable<Element> Descendants(Element element)
+		{
+			return ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
+		}
+
+		static void OnScrollToRequested(object sender, ScrollToRequestedEventArgs e)
+		{
+			var scroll = (ScrollView)sender;
+			Looper.MainLooper.Post(() =>
+			{
+				((IScrollViewController)scroll).SetScrolledPosition(e.ScrollX, e.ScrollY);
+				((IScrollViewController)scroll).SendScrollFinished();
+			});
 		}
 
 		IReadOnlyList<Page> INavigation.ModalStack => modalStack;

@@ -151,16 +151,26 @@ namespace Xamarin.Forms.Platform.Android
 
 		/// <summary>
 		/// Taps the view named nameOrText, or the button or label showing that text: a button is
-		/// clicked; else the tap recognizers of the view or of its nearest ancestor with any fire.
+		/// clicked, a switch flipped; else the tap recognizers of the view or of its nearest ancestor with any fire,
+		/// or else those of the first view inside it with any.
 		/// </summary>
 		public void Tap(string nameOrText)
 		{
-			var views = Views;
+			Press(Views, nameOrText);
+		}
+
+		void Press(List<Element> views, string nameOrText)
+		{
 			var view = views.FirstOrDefault(e => e.StyleId == nameOrText)
 				?? views.FirstOrDefault(e => (e as Button)?.Text == nameOrText || (e is Label label && LabelText(label) == nameOrText))
 				?? throw new ArgumentException("nothing named or showing " + nameOrText + " on " + Page?.GetType().Name);
 			Run(() =>
 			{
+				// A touch on a view that lets input through (InputTransparent) lands on the view
+				// drawn beneath it: the nearest earlier sibling's button.
+				var through = Ancestors(view).FirstOrDefault(e => e is VisualElement visual && visual.InputTransparent);
+				if (through?.Parent != null)
+					view = ((IElementController)through.Parent).LogicalChildren.TakeWhile(e => e != through).Reverse().SelectMany(Walk).OfType<Button>().FirstOrDefault() ?? view;
 				if (view is Button button)
 				{
 					if (!button.IsEnabled)
@@ -168,12 +178,19 @@ namespace Xamarin.Forms.Platform.Android
 					button.SendClicked();
 					return;
 				}
-				for (var e = view; e is View target; e = e.Parent)
+				if (view is Switch toggle)
 				{
-					var taps = target.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
-					if (taps.Count > 0)
+					toggle.IsToggled = !toggle.IsToggled;
+					return;
+				}
+				// A view that takes no tap itself (nor its ancestors) passes it to the first view
+				// shown inside it that does, as a NavBar to its back arrow.
+				foreach (var e in Ancestors(view).Concat(Walk(view).Skip(1)))
+				{
+					var taps = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+					if (taps?.Count > 0)
 					{
-						taps.ForEach(tap => tap.SendTapped(target));
+						taps.ForEach(tap => tap.SendTapped((View)e));
 						return;
 					}
 				}
@@ -183,11 +200,12 @@ namespace Xamarin.Forms.Platform.Android
 
 		/// <summary>
 		/// Types text into the entry or editor named name, or else showing name as its
-		/// placeholder: it gets the focus, its text becomes text, and it loses the focus.
+		/// placeholder (name "" for one with neither): it gets the focus, its text becomes text,
+		/// and it loses the focus.
 		/// </summary>
 		public void Type(string name, string text)
 		{
-			var input = Views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name)
+			var input = Views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || ((e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder ?? e.StyleId ?? "") == name)
 				?? throw new ArgumentException("no entry named " + name + " on " + Page?.GetType().Name);
 			Run(() =>
 			{
@@ -201,18 +219,19 @@ namespace Xamarin.Forms.Platform.Android
 		}
 
 		/// <summary>
-		/// Picks row index (from 1) of a list: the named one, or the first visible list.
+		/// Picks row index (from 1) of a list: the named one, or the first visible list; or, with
+		/// tap, taps the view named or showing tap in that row as Tap does.
 		/// </summary>
-		public void Row(int index, string listName = null)
+		public void Row(int index, string listName = null, string tap = null)
 		{
 			var list = FindList(listName);
-			Run(() =>
-			{
-				var cells = Cells(list);
-				if (index < 1 || index > cells.Count)
-					throw new ArgumentException("the list has " + cells.Count + " rows");
-				list.NotifyRowTapped(index - 1, cells[index - 1]);
-			});
+			var cells = Looper.MainLooper.Run(() => Cells(list));
+			if (index < 1 || index > cells.Count)
+				throw new ArgumentException("the list has " + cells.Count + " rows");
+			if (tap != null)
+				Press(Looper.MainLooper.Run(() => Walk((cells[index - 1] as ViewCell)?.View).ToList()), tap);
+			else
+				Run(() => list.NotifyRowTapped(index - 1, cells[index - 1]));
 		}
 
 		/// <summary>
@@ -344,6 +363,12 @@ namespace Xamarin.Forms.Platform.Android
 		static string LabelText(Label label)
 		{
 			return label.FormattedText == null ? label.Text : string.Concat(label.FormattedText.Spans.Select(s => s.Text));
+		}
+
+		static IEnumerable<Element> Ancestors(Element e)
+		{
+			for (; e != null; e = e.Parent)
+				yield return e;
 		}
 
 		static IEnumerable<Element> Walk(Element e)
