@@ -107,7 +107,7 @@ namespace MibeTec.Tests
 			screen.Tap("stkAddPromo");
 			foreach (var code in new[] { "", "NOPE" })
 			{
-				screen.Type("", code);
+				screen.Type("Promo Code", code);
 				screen.Tap("SaveButton");
 				Assert.Equal("Invalid promo code entered", Assert.IsType<Xamarin.Forms.Internals.AlertArguments>(screen.Dialog).Message);
 				screen.Answer("OK");

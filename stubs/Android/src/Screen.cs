@@ -151,8 +151,8 @@ namespace Xamarin.Forms.Platform.Android
 
 		/// <summary>
 		/// Taps the view named nameOrText, or the button or label showing that text: a button is
-		/// clicked, a switch flipped; else the tap recognizers of the view or of its nearest ancestor with any fire,
-		/// or else those of the first view inside it with any.
+		/// clicked, a switch flipped; else the tap recognizers of the view or of its nearest
+		/// ancestor with any fire, or else those of the first view inside it with any.
 		/// </summary>
 		public void Tap(string nameOrText)
 		{
@@ -200,12 +200,14 @@ namespace Xamarin.Forms.Platform.Android
 
 		/// <summary>
 		/// Types text into the entry or editor named name, or else showing name as its
-		/// placeholder (name "" for one with neither): it gets the focus, its text becomes text,
-		/// and it loses the focus.
+		/// placeholder, or else the first one after a label showing name: it gets the focus, its
+		/// text becomes text, and it loses the focus.
 		/// </summary>
 		public void Type(string name, string text)
 		{
-			var input = Views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || ((e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder ?? e.StyleId ?? "") == name)
+			var views = Views;
+			var input = views.OfType<InputView>().FirstOrDefault(e => e.StyleId == name || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name)
+				?? views.SkipWhile(e => !(e is Label label && LabelText(label) == name)).OfType<InputView>().FirstOrDefault()
 				?? throw new ArgumentException("no entry named " + name + " on " + Page?.GetType().Name);
 			Run(() =>
 			{
