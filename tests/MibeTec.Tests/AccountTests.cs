@@ -72,10 +72,7 @@ namespace MibeTec.Tests
 			screen.Type("Email Address", "card." + Guid.NewGuid().ToString("N") + "@example.com");
 			screen.Type("Password", "secret1");
 			screen.Tap("NextButton");
-			screen.Type("CCNumber", "4111111111111111");
-			screen.Type("ExpMonth", "12");
-			screen.Type("ExpYear", "30");
-			screen.Type("PostalCode", "97401");
+			screen.TypeCard();
 			screen.Tap("CompleteButton");
 
 			Assert.IsType<Home>(screen.Page);

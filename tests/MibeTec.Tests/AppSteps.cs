@@ -36,6 +36,17 @@ namespace MibeTec.Tests
 		}
 
 		/// <summary>
+		/// Types a card good for three more years into the card form on screen.
+		/// </summary>
+		public static void TypeCard(this Xamarin.Forms.Platform.Android.Screen screen, string number = "4111111111111111")
+		{
+			screen.Type("CCNumber", number);
+			screen.Type("ExpMonth", "12");
+			screen.Type("ExpYear", (DateTime.Today.Year % 100 + 3).ToString());
+			screen.Type("PostalCode", "97401");
+		}
+
+		/// <summary>
 		/// The player leaves the app and comes back to it; the app then drops what it had cached.
 		/// </summary>
 		public static void LeaveAndReturn(this AppFixture app)

@@ -59,10 +59,7 @@ namespace MibeTec.Tests
 			screen.Tap("stkAddPromo");
 			screen.Row(1, "promoListView");
 			screen.Tap("stkPayAddCard");
-			screen.Type("CCNumber", "4111111111111111");
-			screen.Type("ExpMonth", "12");
-			screen.Type("ExpYear", (DateTime.Today.Year % 100 + 3).ToString());
-			screen.Type("PostalCode", "97401");
+			screen.TypeCard();
 			screen.Tap("AddButton");
 			screen.Tap("switchTeeTimePolicyConfirmed");
 			screen.Tap("ReserveButton");

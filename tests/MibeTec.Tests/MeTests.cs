@@ -66,10 +66,7 @@ namespace MibeTec.Tests
 			screen.Tap("AddButton");
 			Assert.Contains("Credit Card Number Required", screen.Describe());
 			screen.Answer("OK");
-			screen.Type("CCNumber", "1234567890123456");
-			screen.Type("ExpMonth", "12");
-			screen.Type("ExpYear", (DateTime.Today.Year % 100 + 2).ToString());
-			screen.Type("PostalCode", "97401");
+			screen.TypeCard("1234567890123456");
 			screen.Tap("AddButton");
 			Assert.Contains("Could not determine card type", screen.Describe());
 			screen.Answer("OK");

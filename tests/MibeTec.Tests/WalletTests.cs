@@ -134,10 +134,7 @@ namespace MibeTec.Tests
 			Assert.Equal("Please add a credit card", Alert());
 			screen.Answer("OK");
 			screen.Tap("Add Credit Card");
-			screen.Type("CCNumber", "4111111111111111");
-			screen.Type("ExpMonth", "12");
-			screen.Type("ExpYear", "30");
-			screen.Type("PostalCode", "97401");
+			screen.TypeCard();
 			screen.Tap("AddButton");
 			screen.Tap("stkAddPromo");
 			screen.Type("Promo Code", "BONUS10");
