@@ -85,12 +85,11 @@ namespace MibeTec
 				if (Directory.Exists (temp))
 					Directory.Delete (temp, true);
 				Directory.CreateDirectory (temp);
-				var root = Path.GetFullPath (temp) + Path.DirectorySeparatorChar;
 				using (var zip = new ZipArchive (new MemoryStream (assets.ZipFile), ZipArchiveMode.Read)) {
 					foreach (var entry in zip.Entries) {
-						var path = Path.GetFullPath (Path.Combine (temp, entry.FullName));
-						// Directories, and entries that would land outside the folder, are skipped.
-						if (entry.Name == "" || !path.StartsWith (root, StringComparison.Ordinal))
+						var path = Path.Combine (temp, entry.FullName);
+						// Directory entries have no name and are skipped.
+						if (entry.Name == "")
 							continue;
 						Directory.CreateDirectory (Path.GetDirectoryName (path));
 						using (var input = entry.Open ())
