@@ -129,7 +129,8 @@ namespace MibeTec
 					Amount = ra.Amount,
 					Price = ra.Price,
 					IsSelected = false,
-					Id = ra.ProductId
+					Id = ra.ProductId,
+					Expires = ra.Expires
 				};
 				ReloadModel.ReloadAmounts.Add (reloadAmount);
 

@@ -92,22 +92,24 @@ namespace MibeTec.Tests
 		}
 
 		[Fact]
-		public void TipFiveDebitsFive()
+		public void TypedTipOfThreeDebitsThree()
 		{
 			app.SignedInAsNew();
-			app.Customer().Loaded = 20;
+			app.Customer().Loaded = 25;
 			var screen = app.Screen;
 			screen.Tab("MibeTec");
 			screen.Tap("TipButton");
-			Assert.False(screen.Find<Button>("PayButton").IsEnabled);
 			screen.Tap("$5");
+			screen.Tap("Other");
+			Assert.False(screen.Find<Button>("PayButton").IsEnabled);
+			screen.Type("AmountDueEntry", "3");
 			screen.Tap("PayButton");
 			Assert.Equal("Tip Sent!", Alert());
 			screen.Answer("OK");
 
-			Assert.Equal(15m, Shown("AmountDisplay"));
+			Assert.Equal(22m, Shown("AmountDisplay"));
 			var last = app.Customer().Transactions.Last();
-			Assert.Equal(("Tip", 0m, 5m), (last.Type, last.Amount, last.TipAmount));
+			Assert.Equal(("Tip", 0m, 3m), (last.Type, last.Amount, last.TipAmount));
 		}
 
 		/// <summary>
@@ -126,6 +128,7 @@ namespace MibeTec.Tests
 			screen.Tap("ReloadButton");
 			Assert.Equal(0m, ((ReloadModel)screen.Page.BindingContext).FullBalance);
 			Assert.False(screen.Find<Button>("NextButton").IsEnabled);
+			Assert.Contains("label: $110.00\nlabel: for $100.00\nlabel: Expiring Bonus\n", screen.Describe());
 			screen.Tap("$110.00");
 			screen.Tap("NextButton");
 
@@ -135,6 +138,7 @@ namespace MibeTec.Tests
 			screen.Answer("OK");
 			screen.Tap("Add Credit Card");
 			screen.TypeCard();
+			Assert.Contains("label: Visa", screen.Describe());
 			screen.Tap("AddButton");
 			screen.Tap("stkAddPromo");
 			screen.Type("Promo Code", "BONUS10");

@@ -4,8 +4,8 @@ using Xamarin.Forms;
 namespace MibeTec.Controls
 {
     /// <summary>
-    /// One reload offer as a tile: the amount loaded, the price paid and, when given, when the
-    /// amount expires. A tap selects it; IsSelected binds two-way, so the model hears of it.
+    /// One reload offer as a tile: the amount loaded, the price paid and, when its bonus expires, a
+    /// label that says so. A tap selects it; IsSelected binds two-way, so the model hears of it.
     /// </summary>
     public class ReloadAmount : ContentView
     {
@@ -37,9 +37,9 @@ namespace MibeTec.Controls
         public static readonly BindableProperty ExpiresProperty =
             BindableProperty.Create(
                 propertyName: "Expires",
-                returnType: typeof(string),
+                returnType: typeof(bool),
                 declaringType: typeof(ReloadAmount),
-                defaultValue: null,
+                defaultValue: false,
                 propertyChanged: (bindable, oldValue, newValue) => ((ReloadAmount)bindable).Refresh());
 
         private readonly Label amountLabel;
@@ -79,9 +79,9 @@ namespace MibeTec.Controls
             set { SetValue(IsSelectedProperty, value); }
         }
 
-        public string Expires
+        public bool Expires
         {
-            get { return (string)GetValue(ExpiresProperty); }
+            get { return (bool)GetValue(ExpiresProperty); }
             set { SetValue(ExpiresProperty, value); }
         }
 
@@ -94,8 +94,8 @@ namespace MibeTec.Controls
                 return;
             amountLabel.Text = Amount.ToString("c");
             priceLabel.Text = "for " + Price.ToString("c");
-            expiresLabel.Text = Expires;
-            expiresLabel.IsVisible = !string.IsNullOrEmpty(Expires);
+            expiresLabel.Text = "Expiring Bonus";
+            expiresLabel.IsVisible = Expires;
 
             var textColor = IsSelected ? Color.Black : Color.White;
             BackgroundColor = IsSelected ? Color.White : Color.FromHex("#50000000");

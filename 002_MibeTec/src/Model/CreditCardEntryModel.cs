@@ -66,6 +66,11 @@ namespace MibeTec.Model
             }
         }
 
+        public string CardTypeName
+        {
+            get { return CardType == CardTypes.None ? "" : CardType.ToString(); }
+        }
+
         /// <summary>
         /// Classifies a card by its leading digits, so it works on a partial number while it is
         /// typed. Checks run in order and the first match wins: 4 gives Visa, 51 to 55 MasterCard,

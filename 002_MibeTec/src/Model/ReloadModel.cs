@@ -68,6 +68,7 @@ namespace MibeTec.Model
         private  bool _isSelected;
 
         public  int Id { get; set; }
+        public  bool Expires { get; set; }
         /// <summary>
         /// The parent model is required: IsSelected walks its list and sets its NextEnabled.
         /// </summary>

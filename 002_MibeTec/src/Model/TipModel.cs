@@ -51,7 +51,6 @@ namespace MibeTec.Model
                 if (_AmountText != value)
                 {
                     _AmountText = value;
-                    OnPropertyChanged("AmountText");
 
                     // Unparseable or empty text leaves amount at zero, so clearing the box sets
                     // the tip to 0.
@@ -67,6 +66,7 @@ namespace MibeTec.Model
                         OnPropertyChanged("ReloadButtonIsVisible");
                         SelectButtons();
                     }
+                    OnPropertyChanged("AmountText");
                 }
             }
         }
