@@ -671,7 +671,7 @@ namespace MibeTecServer
         {
             var s = new Sums { Greens = r.Price * r.Players, Promo = new List<PromoCodeAdjustment>() };
             var left = s.Greens;
-            foreach (var x in r.Promos)
+            foreach (var x in r.Promos.OrderBy(x => x.Program != null))
             {
                 var off = Discount(x.Promo, left);
                 left -= off;
