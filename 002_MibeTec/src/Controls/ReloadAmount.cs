@@ -50,7 +50,7 @@ namespace MibeTec.Controls
         {
             amountLabel = new Label { FontSize = 24, HorizontalTextAlignment = TextAlignment.Center };
             priceLabel = new Label { FontSize = 14, HorizontalTextAlignment = TextAlignment.Center };
-            expiresLabel = new Label { FontSize = 12, HorizontalTextAlignment = TextAlignment.Center };
+            expiresLabel = new Label { Text = "Expiring Bonus", FontSize = 12, HorizontalTextAlignment = TextAlignment.Center };
             Padding = new Thickness(15, 10);
             Content = new StackLayout
             {
@@ -94,7 +94,6 @@ namespace MibeTec.Controls
                 return;
             amountLabel.Text = Amount.ToString("c");
             priceLabel.Text = "for " + Price.ToString("c");
-            expiresLabel.Text = "Expiring Bonus";
             expiresLabel.IsVisible = Expires;
 
             var textColor = IsSelected ? Color.Black : Color.White;
