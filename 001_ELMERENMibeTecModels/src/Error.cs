@@ -21,9 +21,8 @@ namespace ELMEREN.MibeTec.Models
     public class Error
     {
         /// <summary>
-        /// Each numbered instance created through the private constructor adds itself here,
-        /// including errors made by GetValidationError and GetUserCantMakeReservation, so this list
-        /// grows with every such call.
+        /// Each static error adds itself here through the private constructor; the errors made by
+        /// GetValidationError and GetUserCantMakeReservation are not kept.
         /// </summary>
         private static List<Error> Errors = new List<Error>();
         public static Error Fatal = new Error(99, "Fatal Error Occurred");
@@ -138,7 +137,7 @@ namespace ELMEREN.MibeTec.Models
         /// </summary>
         public static Error GetValidationError(IEnumerable<ValidationResult> validationErrors)
         {
-            var e = new Error(4, "Validation Error");
+            var e = new Error { Number = 4, Description = "Validation Error" };
             var errors = validationErrors.SelectMany(v => v.MemberNames, (v, vf) => new { field = vf, error = v.ErrorMessage });
 
             var valErrors = from de in errors
@@ -159,7 +158,7 @@ namespace ELMEREN.MibeTec.Models
         /// </summary>
         public static Error GetUserCantMakeReservation(string Message)
         {
-            return new Error(27, Message);
+            return new Error { Number = 27, Description = Message };
         }
 
 

@@ -1,11 +1,13 @@
 namespace ELMEREN.MibeTec.Models
 {
-    /// <summary>
-    /// ReservationId is not in the base HashObject, so reservations for different ids share one
-    /// cache key.
-    /// </summary>
     public class GetReservationInfoRequest : CacheableRequestBase
     {
         public int ReservationId { get; set; }
+
+        public override object HashObject
+        {
+            // ReservationId joins the key so each reservation caches apart.
+            get { return new { RequestType, DeviceId, CustomerID, AuthentificationToken, ReservationId }; }
+        }
     }
 }

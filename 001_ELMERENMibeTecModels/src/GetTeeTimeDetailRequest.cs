@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace ELMEREN.MibeTec.Models
 {
-    public class GetTeeTimeDetailRequest : RequestBase
+    public class GetTeeTimeDetailRequest : RequestBase, IValidatableObject
     {
         public DateTime TeeDate { get; set; }
         public string TeeTimeId { get; set; }

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 
 namespace ELMEREN.MibeTec.Models
 {
-    public class GetTeeTimesRequest : CacheableRequestBase
+    public class GetTeeTimesRequest : CacheableRequestBase, IValidatableObject
     {
         public GetTeeTimesRequest()
         {

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace ELMEREN.MibeTec.Models
 {
-    public class HoldTeeTimeRequest : RequestBase
+    public class HoldTeeTimeRequest : RequestBase, IValidatableObject
     {
         public DateTime TeeDateTime { get; set; }
         public string TeeTimeId { get; set; }

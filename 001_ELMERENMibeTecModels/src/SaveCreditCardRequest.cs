@@ -11,7 +11,7 @@ namespace ELMEREN.MibeTec.Models
     /// Validates a card for saving; Validate also normalizes Number and fills Type, FirstFour and
     /// LastFour.
     /// </summary>
-    public class SaveCreditCardRequest : RequestBase
+    public class SaveCreditCardRequest : RequestBase, IValidatableObject
     {
         [Required(AllowEmptyStrings = false, ErrorMessage = "Credit Card Number Required")]
         public virtual string Number { get; set; } = "";
@@ -54,9 +54,11 @@ namespace ELMEREN.MibeTec.Models
             if (ExpYear < DateTime.UtcNow.Year || ExpYear > DateTime.UtcNow.Year + 10)
                 yield return new ValidationResult("Invalid Expiration Year", new string[] { "ExpYear" });
 
-            // A card is valid through its expiry month; 3/2030 runs until 1 April 2030. An
-            // out-of-range month throws here.
-            if (new DateTime(ExpYear, ExpMonth, 1).AddMonths(1) < DateTime.UtcNow)
+            // A card is valid through its expiry month; 3/2030 runs until 1 April 2030. A month
+            // outside 1-12 is refused here, and a year no date has by the year check above.
+            if (ExpMonth < 1 || ExpMonth > 12)
+                yield return new ValidationResult("Invalid Exp Month", new string[] { "ExpMonth" });
+            else if (ExpYear >= 1 && ExpYear <= 9999 && new DateTime(ExpYear, ExpMonth, 1).AddMonths(1) < DateTime.UtcNow)
                 yield return new ValidationResult("Invalid Expiration Month and Year", new string[] { "ExpMonth", "ExpYear" });
 
             // Runs after any normalization, so the first and last four come from the stored

@@ -49,7 +49,7 @@ namespace MibeTec
 
 		public async void DisplayNotification(string message)
 		{
-			await TabMain.DisplayAlert("Notification", message, "Cancel");
+			await MainPage.DisplayAlert("Notification", message, "Cancel");
 		}
 
 		public bool IsSignedIn

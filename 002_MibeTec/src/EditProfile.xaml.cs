@@ -28,6 +28,10 @@ namespace MibeTec
 
         async void SaveButton_Clicked(object sender, EventArgs e)
         {
+            // Without the customer RefreshData loads there is nothing to save the edits onto.
+            if (CustomerInfo == null)
+                return;
+
             ProfileModel.IsWaiting = true;
 
             // CustomerInfo is the object loaded in RefreshData; its fields are overwritten in
@@ -41,7 +45,15 @@ namespace MibeTec
             CustomerInfo.EmailAddress = ProfileModel.EmailAddress;
             CustomerInfo.PostalCode = ProfileModel.PostalCode;
 
-            Global.Instance.ServiceProxy.UpdateCustomer(CustomerInfo);
+            var result = await Global.Instance.ServiceProxy.UpdateCustomer(CustomerInfo);
+            ProfileModel.IsWaiting = false;
+            // Any error, such as an email address already in use, keeps the page open with what
+            // was typed.
+            if (result.Error != ELMEREN.MibeTec.Models.Error.None)
+            {
+                await this.DisplayErrors(result.Error);
+                return;
+            }
 
             await Navigation.PopAsync();
         }

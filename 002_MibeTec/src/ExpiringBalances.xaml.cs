@@ -78,6 +78,8 @@ namespace MibeTec
                 return;
             }
 
+            stkError.IsVisible = false;
+
             // Clearing first stops a reload from appending duplicate rows to the earlier ones.
             myModel.Balances.Clear();
 

@@ -22,11 +22,13 @@ namespace MibeTec
         }
 
         /// <summary>
-        /// Clicks are not blocked while the Gift call is pending, so IsWaiting is the only signal
-        /// to the bound activity indicator; every exit path resets it.
+        /// A click while IsWaiting is set, as while the Gift call is pending, sends nothing more;
+        /// every exit path resets it.
         /// </summary>
         async void SendNowButton_Clicked(object sender, EventArgs e)
         {
+            if (_model.IsWaiting)
+                return;
             _model.IsWaiting = true;
 
             var buddy = Session.MySession.BuddyInfo;

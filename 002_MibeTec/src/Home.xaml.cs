@@ -133,7 +133,7 @@ namespace MibeTec
         {
             // Adds the frame's scroll amount to the ScrollView position and scrolls there only
             // when the result is positive.
-            var newPosition = ScrollView.Y + e.ScrollY;
+            var newPosition = ScrollView.ScrollY + e.ScrollY;
             if (newPosition > 0)
             {
                 ScrollView.ScrollToAsync(0, newPosition, true);

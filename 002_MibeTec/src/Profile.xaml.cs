@@ -101,8 +101,13 @@ namespace MibeTec
             CustomerInfo.EmailAddress = ProfileModel.EmailAddress;
             CustomerInfo.PostalCode = ProfileModel.PostalCode;
 
-            Global.Instance.ServiceProxy.UpdateCustomer(CustomerInfo);
-           
+            var result = await Global.Instance.ServiceProxy.UpdateCustomer(CustomerInfo);
+            if (result.Error != ELMEREN.MibeTec.Models.Error.None)
+            {
+                await this.DisplayErrors(result.Error);
+                return;
+            }
+
             await RefreshData();
         }
 

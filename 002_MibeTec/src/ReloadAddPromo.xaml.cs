@@ -54,16 +54,16 @@ namespace MibeTec
 
 		async void PromoListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
-			myModel.IsWaiting = true;
 			promoListView.SelectedItem = null;   // Deselect immediately.
 
-			// Clearing the selection above raises this event again with a null item; this branch
-			// absorbs that repeat call and lets the same code be picked again.
+			// Clearing the selection above raises this event again with a null item, once this
+			// call waits on the server; this branch absorbs that repeat call without touching
+			// IsWaiting and lets the same code be picked again.
 			if (e.SelectedItem == null)
 			{
-				myModel.IsWaiting = false;
 				return;
 			}
+			myModel.IsWaiting = true;
 
 			var selected = (ReloadDisplayablePromoCodeModel)e.SelectedItem;
 

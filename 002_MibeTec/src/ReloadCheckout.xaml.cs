@@ -90,8 +90,8 @@ namespace MibeTec
         void AddCardTap()
         {
             AddNewCard page = new AddNewCard();
-            // The new card is shown once it is saved, but OnAppearing then runs RefreshData on
-            // return, which replaces it with the first card from the server's payment options.
+            // The new card is shown once it is saved and stays the card charged: RefreshData on
+            // return takes the server's first payment source only while no card is chosen.
             page.OnSave = r =>
             {
                 UpdateCreditCard(r.CreditCardInfo);
@@ -156,7 +156,8 @@ namespace MibeTec
                 await this.DisplayErrors(paymentOptions.Error);
                 return;
             }
-            UpdateCreditCard(paymentOptions.PaymentSources);
+            if (currentCreditCard == null)
+                UpdateCreditCard(paymentOptions.PaymentSources);
             myModel.IsWaiting = false;
 		}
 

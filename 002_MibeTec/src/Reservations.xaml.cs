@@ -42,6 +42,12 @@ namespace MibeTec
             // Fetch full details by Id, because the summary row holds only id, player count, date
             // and amount.
             var reservInfo = await Global.Instance.ServiceProxy.GetReservationInfo(reserv.Id);
+            if (reservInfo.Error != Error.None)
+            {
+                await this.DisplayErrors(reservInfo.Error);
+                myModel.IsWaiting = false;
+                return;
+            }
 
             await this.Navigation.PushAsync(new ReservationConfirmation(reservInfo, false));
 

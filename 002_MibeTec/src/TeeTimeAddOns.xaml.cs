@@ -52,6 +52,7 @@ namespace MibeTec
 			var response = await Global.Instance.ServiceProxy.AddOnProductUpdate (this.resvResponse.ReservationId, updateProducts);
 			if (response.Error.Number != 0) {
 				await this.DisplayErrors (response.Error);
+				myModel.IsWaiting = false;
 				return;
 			}
 

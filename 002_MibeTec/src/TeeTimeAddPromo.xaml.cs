@@ -49,15 +49,15 @@ namespace MibeTec
 
 		async void PromoListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
-			myModel.IsWaiting = true;
 			// Clearing the selection lets the same code be tapped again after a failure. It also
-			// re-raises this event with a null item, which the check below ends early.
+			// re-raises this event with a null item, once this call waits on the server, which
+			// the check below ends early without touching IsWaiting.
 			promoListView.SelectedItem = null;
 			if (e.SelectedItem == null)
 			{
-				myModel.IsWaiting = false;
 				return;
 			}
+			myModel.IsWaiting = true;
 
 			var sel = (TeeTimeDisplayablePromoCodeModel)e.SelectedItem;
 			if (await AddPromo(sel.Code))

@@ -77,15 +77,15 @@ namespace MibeTec
 
         protected override async void OnAppearing()
         {
-            // Navigation and Continue stay disabled until the first detail load finishes, so no
-            // hold is placed with unloaded data.
+            // Navigation stays disabled until the first detail load finishes, and Continue until
+            // one has loaded the group sizes, so no hold is placed with unloaded data.
             navBar.Disabled = true;
             ContinueButton.IsEnabled = false;
             base.OnAppearing();
 
             await RefreshData();
             navBar.Disabled = false;
-            ContinueButton.IsEnabled = true;
+            ContinueButton.IsEnabled = myModel.PlayerButtons.Count > 0;
 
             // Scrolling right then back left appears meant to hint that the player row scrolls.
             await scrollPlayers.ScrollToAsync(15, 0, true);

@@ -28,15 +28,15 @@ namespace MibeTec
 
 		async void PromoListView_ItemSelected (object sender, SelectedItemChangedEventArgs e)
 		{
-            myModel.IsWaiting = true;
 			// Clearing the selection lets the same row be chosen again; it raises ItemSelected
-			// once more with null, which the check below ignores.
+			// once more with null, once this call waits on the server, which the check below
+			// ignores without touching IsWaiting.
 			promoListView.SelectedItem = null;
 			if (e.SelectedItem == null)
             {
-                myModel.IsWaiting = false;
 				return;
             }
+            myModel.IsWaiting = true;
 			TeeTimeRewardOptionModel item = (TeeTimeRewardOptionModel)e.SelectedItem;
 			// Disabled rewards are listed but cannot be redeemed.
 			if (item.IsDisabled)
@@ -58,6 +58,7 @@ namespace MibeTec
 			if (resv.Error != Error.None)
 			{
 				await this.DisplayErrors (resv.Error);
+				myModel.IsWaiting = false;
 				return false;
 			}
 			// The caller receives the updated reservation before this page is popped.

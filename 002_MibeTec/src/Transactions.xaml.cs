@@ -66,6 +66,7 @@ namespace MibeTec
 			{
                 await this.DisplayErrors(result.Error);
 				myModel.IsWaiting = false;
+				return;
 			}
 
             stkError.IsVisible = false;

@@ -611,7 +611,8 @@ namespace MibeTecServiceProxy
         {
             // Validation runs the data-annotation attributes on the request object only.
             // TryValidateObject is called without validating all properties, so only Required
-            // attributes are checked.
+            // attributes are checked, then the request's own Validate where it is an
+            // IValidatableObject.
             var c = new System.ComponentModel.DataAnnotations.ValidationContext(request);
             var results = new List<System.ComponentModel.DataAnnotations.ValidationResult>();
             PopulateRequestBase(request);
@@ -641,7 +642,6 @@ namespace MibeTecServiceProxy
                     if (Alert == true)
                     {
                         DisplayAlert("Error", "Error occurred accessing server, try again later.", "OK");
-                        DisplayAlert("Error", "Error occurred accessing server, try again later.", "OK");
                         return Error.Fatal;
                     }
                 }
@@ -662,10 +662,11 @@ namespace MibeTecServiceProxy
 
         public void PopulateRequestBase(RequestBase request)
         {
-            // With no customer, the id sent is Guid.Empty and the token is null.
+            // With no customer, the id sent is Guid.Empty and the token is null. A device id the
+            // request already carries, as RegisterDevice's does, is kept.
             request.CustomerID = CustomerInfo?.CustomerId ?? Guid.Empty;
             request.AuthentificationToken = CustomerInfo?.AuthenticationToken;
-            request.DeviceId = DeviceId;
+            request.DeviceId = request.DeviceId ?? DeviceId;
         }
 
         public int GetFourDigitYear(int twoDigitYear)

@@ -128,20 +128,13 @@ namespace MibeTecServer
         static IEnumerable<T> Newest<T>(List<T> list, int max) { return Enumerable.Reverse(list).Take(max > 0 ? max : int.MaxValue); }
 
         /// <summary>
-        /// Every attribute on the object, then its own Validate method where it has one (the
-        /// date checks, SaveCreditCardRequest's card checks, which also set its Type).
+        /// Every attribute on the object, then its own Validate where it is an IValidatableObject
+        /// (the date checks, SaveCreditCardRequest's card checks, which also set its Type).
         /// </summary>
         public static Error Check(object request)
         {
             var results = new List<ValidationResult>();
-            if (Validator.TryValidateObject(request, new ValidationContext(request), results, true))
-            {
-                var own = request.GetType().GetMethod("Validate", new[] { typeof(ValidationContext) });
-                if (own != null)
-                {
-                    results.AddRange((IEnumerable<ValidationResult>)own.Invoke(request, new object[] { new ValidationContext(request) }));
-                }
-            }
+            Validator.TryValidateObject(request, new ValidationContext(request), results, true);
             return results.Count > 0 ? Error.GetValidationError(results) : null;
         }
 

@@ -59,5 +59,23 @@ namespace MibeTec.Tests
 			activity.PerformResume();
 			app.Screen.WaitIdle();
 		}
+
+		/// <summary>
+		/// Takes step with no server to reach and the app's cached answers aged out; the app
+		/// then shows its alert of a failed call.
+		/// </summary>
+		public static void Offline(this AppFixture app, Action step)
+		{
+			Global.Instance.ServiceProxy.ClearCache();
+			try
+			{
+				Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", "http://127.0.0.1:9");
+				step();
+			}
+			finally
+			{
+				_ = app.Screen;
+			}
+		}
 	}
 }

@@ -58,6 +58,30 @@ namespace MibeTec.Tests
 		}
 
 		/// <summary>
+		/// With no size of four or fewer offered none is chosen; a refresh whose adjustments
+		/// change at the same price shows the new total.
+		/// </summary>
+		[Fact]
+		public void DetailsWithOnlyLargeGroupsChooseNoneAndRefreshTheirTotal()
+		{
+			var model = new TeeTimeDetailModel();
+			var detail = new TeeTimeDetailResponse {
+				MaxGroupSize = 6, EffectivePrice = 49, DisplayAdjustments = new List<TeeTimesAdjustmentDetail> { new TeeTimesAdjustmentDetail { Name = "Cart Fee", Amount = 15 } },
+				Amenities = new List<string>(), StartTimes = new List<StartTime>(),
+			};
+			model.UpdateModel(detail);
+			Assert.Equal(0, model.NumberOfPlayers);
+			Assert.Equal(new[] { "5", "6" }, model.PlayerButtons.Select(b => b.ButtonText));
+
+			var raised = new List<string>();
+			model.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+			detail.DisplayAdjustments[0].Amount = 20;
+			model.UpdateModel(detail);
+			Assert.Contains("Total", raised);
+			Assert.Equal(69m, model.Total);
+		}
+
+		/// <summary>
 		/// The balance is chosen when the wallet takes reservations, something is due online and
 		/// the balance is above zero; reserving by balance needs it to cover the amount due.
 		/// </summary>

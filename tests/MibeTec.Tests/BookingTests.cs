@@ -94,6 +94,37 @@ namespace MibeTec.Tests
 			Assert.Equal("1-4", Places(day.AddHours(7)));
 		}
 
+		/// <summary>
+		/// A hold that is gone behind the app's back: redeeming a reward and going on from the
+		/// add-ons show the server's error and leave each page usable.
+		/// </summary>
+		[Fact]
+		public void AHoldThatIsGoneShowsItsErrorOnRewardsAndAddOns()
+		{
+			var day = DateTime.Today.AddDays(12);
+			HoldSevenOClock(day, "9 Holes $29.00", "2");
+			var screen = app.Screen;
+			var hold = ((TeeTimeAddOns)screen.Page).resvResponse.ReservationId;
+			screen.Tap("ContinueButton");
+			screen.Tap("stkAddRewards");
+			app.Ask<ResponseBase>("reservation", "ReleaseHold", new ReleaseHoldRequest { ReservationId = hold });
+
+			screen.Row(1, "promoListView");
+			Assert.Equal(Error.ReservationNotPending.Description, Assert.IsType<Xamarin.Forms.Internals.AlertArguments>(screen.Dialog).Message);
+			screen.Answer("OK");
+			Assert.IsType<TeeTimeRedeemRewards>(screen.Page);
+			Assert.DoesNotContain("busy", screen.Describe());
+			screen.Back();
+			screen.Back();
+
+			screen.Tap("ContinueButton");
+			Assert.Equal(Error.ReservationNotPending.Description, Assert.IsType<Xamarin.Forms.Internals.AlertArguments>(screen.Dialog).Message);
+			screen.Answer("OK");
+			Assert.IsType<TeeTimeAddOns>(screen.Page);
+			Assert.DoesNotContain("busy", screen.Describe());
+			screen.Tap("NavBar");
+		}
+
 		[Fact]
 		public void AnEmptyOrUnknownPromoCodeShowsTheErrorAndAddsNone()
 		{

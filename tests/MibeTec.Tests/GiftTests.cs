@@ -67,7 +67,9 @@ namespace MibeTec.Tests
 			var confirm = Assert.IsType<GiveCashConfirm>(screen.Page);
 			var model = (GiveCashConfirmModel)confirm.BindingContext;
 			Assert.Equal((20m, 22m, "Buddy(" + budEmail + ")", patEmail, "Enjoy"), (model.SendAmount, model.GetAmount, model.GiftTo, model.GiftFrom, model.Message));
-			screen.Tap("SendNowButton");
+			// A second tap while the gift is on its way sends nothing more.
+			var send = screen.Find<Xamarin.Forms.Button>("SendNowButton");
+			screen.Run(() => { send.SendClicked(); send.SendClicked(); });
 			Assert.Contains("MibeTec has been sent!", screen.Describe());
 			screen.Answer("OK");
 			Assert.IsType<Home>(screen.Page);

@@ -122,6 +122,9 @@ namespace MibeTec.Tests
 			Assert.Contains($"{(shown + 1) % count + 1} of {count}", screen.Describe());
 			screen.Swipe("BackgroundArea", false);
 			Assert.Equal(file(shown), image("BackGroundImage"));
+			screen.Tap("BackgroundArea");
+			shown = (shown + 1) % count;
+			Assert.Equal(file(shown), image("BackGroundImage"));
 			screen.Tap("CloseButton");
 			Assert.IsType<Home>(screen.Page);
 

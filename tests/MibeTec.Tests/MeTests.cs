@@ -53,6 +53,29 @@ namespace MibeTec.Tests
 		}
 
 		[Fact]
+		public void EditProfileStaysOpenWhenItCannotSave()
+		{
+			var taken = app.SignedInAsNew("Bud", "Friend");
+			var email = app.SignedInAsNew();
+			var screen = app.Screen;
+			screen.Tab("Me");
+			app.Offline(() => screen.Tap("EditProfile"));
+			screen.Answer("OK");
+			screen.Tap("SaveButton");
+			Assert.IsType<EditProfile>(screen.Page);
+			screen.Back();
+
+			screen.Tap("EditProfile");
+			screen.Type("EMAIL", taken);
+			screen.Tap("SaveButton");
+			Assert.Equal(Error.CustomerAlreadyExists.Description, ((Xamarin.Forms.Internals.AlertArguments)screen.Dialog).Message);
+			screen.Answer("OK");
+			Assert.IsType<EditProfile>(screen.Page);
+			Assert.Equal(email, Customer().EmailAddress);
+			screen.Back();
+		}
+
+		[Fact]
 		public void NewCardReplacesTheOneOnFile()
 		{
 			app.SignedInAsNew();

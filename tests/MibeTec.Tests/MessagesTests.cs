@@ -96,12 +96,31 @@ namespace MibeTec.Tests
 			Assert.Contains(frost.Description, screen.Describe());
 			Assert.Equal((unread + 1).ToString(), Unread);
 
+			// A data-only message carries no notification: no alert, but Home still refreshes.
+			var quiet = app.State.AddMessage("Range open", "The range opens at 7.");
+			Push(null);
+			Assert.Null(screen.Dialog);
+			Assert.Contains(quiet.Description, screen.Describe());
+			Assert.Equal((unread + 2).ToString(), Unread);
+
 			screen.Tap("stkMessage");
 			var open = app.State.AddMessage("Course open", "Carts may leave the paths again.");
 			Push("Course open");
 			screen.Answer("Cancel");
 			Assert.Equal(new[] { open.Title, open.Description }, screen.RowTexts(1));
 			screen.Back();
+		}
+
+		[Fact]
+		public void PushWhileSignedOutShowsItsAlertOnAccountSetup()
+		{
+			app.SignedOut();
+
+			Push("Course open");
+
+			Assert.Equal(("Notification", "Course open"), (((AlertArguments)app.Screen.Dialog).Title, ((AlertArguments)app.Screen.Dialog).Message));
+			app.Screen.Answer("Cancel");
+			Assert.IsType<AccountSetup>(app.Screen.Page);
 		}
 
 		[Fact]

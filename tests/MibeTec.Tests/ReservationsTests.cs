@@ -112,21 +112,22 @@ namespace MibeTec.Tests
 		}
 
 		[Fact]
-		public void ReservationsOfflineShowTheErrorWithoutAList()
+		public void ReservationsOfflineShowTheErrorAndStayOnTheList()
 		{
 			app.SignedInAsNew();
+			app.Book(FreeSlot(6), 1);
 			var screen = app.Screen;
 			screen.Tab("Me");
 			app.LeaveAndReturn();
-			try
-			{
-				Environment.SetEnvironmentVariable("MIBETEC_SERVER_URL", "http://127.0.0.1:9");
-				screen.Tap("MyReservations");
-			}
-			finally
-			{
-				_ = app.Screen;
-			}
+			screen.Tap("MyReservations");
+			app.Offline(() => screen.Row(1));
+			Assert.Equal("Error", ((AlertArguments)screen.Dialog).Title);
+			screen.Answer("OK");
+			Assert.IsType<Reservations>(screen.Page);
+			Assert.DoesNotContain("busy", screen.Describe());
+			screen.Back();
+
+			app.Offline(() => screen.Tap("MyReservations"));
 			Assert.Equal("Error", ((AlertArguments)screen.Dialog).Title);
 			screen.Answer("OK");
 			Assert.IsType<Reservations>(screen.Page);

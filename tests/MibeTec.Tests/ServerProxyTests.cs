@@ -22,10 +22,12 @@ namespace MibeTec.Tests
 			public Func<string, string> Answer = url => "{\"Error\":{\"Number\":0}}";
 			public Exception Throw;
 			public List<string> Urls = new List<string>();
+			public List<string> Bodies = new List<string>();
 
 			protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
 			{
 				Urls.Add(request.RequestUri.AbsolutePath);
+				Bodies.Add(request.Content.ReadAsStringAsync().Result);
 				if (Throw != null)
 					throw Throw;
 				return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(Answer(request.RequestUri.AbsolutePath), Encoding.UTF8, "application/json") });
@@ -100,6 +102,30 @@ namespace MibeTec.Tests
 			Assert.Equal(Error.ValidationError.Number, response.Error.Number);
 			Assert.Equal("Password Required", response.Error.ValidationText);
 			Assert.Empty(handler.Urls);
+		}
+
+		[Theory]
+		[InlineData("4111111111111112", 12, "Invalid card number specified")]
+		[InlineData("4111111111111111", 13, "Invalid Exp Month")]
+		public async Task CardThatCannotBeSavedIsRefusedWithoutReachingTheServer(string number, int month, string message)
+		{
+			var proxy = NewProxy();
+
+			var response = await proxy.SaveCreditCard(number, month, DateTime.UtcNow.Year + 2, "Pat", "Golfer", "97401");
+
+			Assert.Equal(Error.ValidationError.Number, response.Error.Number);
+			Assert.Equal(message, response.Error.ValidationText);
+			Assert.Empty(handler.Urls);
+		}
+
+		[Fact]
+		public async Task RegisterDeviceSendsTheDeviceIdItIsGiven()
+		{
+			var proxy = NewProxy();
+
+			await proxy.RegisterDevice("phone-0001_514", "Acme", "Phone", "14", "");
+
+			Assert.Contains("\"DeviceId\":\"phone-0001_514\"", Assert.Single(handler.Bodies));
 		}
 
 		[Fact]

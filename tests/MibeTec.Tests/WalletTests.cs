@@ -64,6 +64,14 @@ namespace MibeTec.Tests
 			Assert.IsType<Transactions>(screen.Page);
 			Assert.Equal(new[] { "Tip", "Payment" }, new[] { 1, 2 }.Select(n => screen.RowTexts(n, "ListView")[0]));
 			screen.Back();
+
+			// A history that could not be read is not shown as an empty one.
+			screen.Tab("Me");
+			app.Offline(() => screen.Tap("MyTransactions"));
+			screen.Answer("OK");
+			Assert.IsType<Transactions>(screen.Page);
+			Assert.DoesNotContain("No Transactions", screen.Describe());
+			screen.Back();
 		}
 
 		[Fact]

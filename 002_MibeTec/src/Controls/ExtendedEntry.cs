@@ -15,7 +15,7 @@ namespace MibeTec.Controls
          propertyName: "DoneButton",
          returnType: typeof(bool),
          declaringType: typeof(ExtendedEntry),
-         defaultValue: false,
+         defaultValue: true,
          defaultBindingMode: BindingMode.TwoWay,
          propertyChanged: (bindable, oldValue, newValue) =>
          {
@@ -36,17 +36,17 @@ propertyChanged: (bindable, oldValue, newValue) =>
 
         public bool NextButton
         {
-            get;
-            set;
+            get { return (bool)GetValue(NextButtonProperty); }
+            set { SetValue(NextButtonProperty, value); }
         }
 
         public bool DoneButton
         {
-            get;
+            get { return (bool)GetValue(DoneButtonProperty); }
             // DoneButton starts true and NextButton starts false, so an entry with neither set
             // asks for done.
-            set;
-        } = true;
+            set { SetValue(DoneButtonProperty, value); }
+        }
 
 
 

@@ -95,6 +95,8 @@ namespace MibeTec.Controls
 
         void ProcessSwipe()
         {
+            // The swipe is done, so the next tap is a tap of its own.
+            processingsswipe = false;
             // Negative sideways movement means a left swipe and positive means a right swipe.
             if (totalMovement < 0)
             {

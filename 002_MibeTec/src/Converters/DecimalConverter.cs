@@ -16,12 +16,12 @@ namespace MibeTec.Converters
 
 		/// <summary>
 		/// Unparsable, null or empty text becomes 0 because TryParse's result is ignored; parsing
-		/// uses the current culture, not the invariant one.
+		/// uses the invariant culture, as XAML writes its values.
 		/// </summary>
 		public override object ConvertFromInvariantString(string value)
 		{
 			decimal a = 0.0m;
-			decimal.TryParse(value, out a);
+			decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out a);
 			return a;
 		}
 	}

@@ -63,7 +63,7 @@ namespace MibeTec.Model
         }
         public string OutOfCashMessage
         {
-            get { return "OOPS, YOU'RE SHORT ON " + MibeTecDisplayName.ToUpper(); }
+            get { return "OOPS, YOU'RE SHORT ON " + MibeTecDisplayName?.ToUpper(); }
         }
         public bool ShowExpiringMessage
         {

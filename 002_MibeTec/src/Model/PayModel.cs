@@ -34,7 +34,7 @@ namespace MibeTec.Model
         public ICommand TipCommand { get; protected set; }
         /// <summary>
         /// A plain field, so assigning it from outside raises no change; callers follow with
-        /// ReformatAmounts.
+        /// ReformatAmounts, which raises it.
         /// </summary>
         public decimal AmountDue;
         public decimal TipAmount { get; set; }
@@ -75,6 +75,11 @@ namespace MibeTec.Model
 
             OnPropertyChanged("AmountText");
             OnPropertyChanged("TipText");
+            OnPropertyChanged("Total");
+            OnPropertyChanged("AmountDue");
+            OnPropertyChanged("TipAmount");
+            OnPropertyChanged("PayButtonIsVisible");
+            OnPropertyChanged("ReloadButtonIsVisible");
 
             SelectButtons();
         }
@@ -250,7 +255,7 @@ namespace MibeTec.Model
         }
         public string OutOfCashMessage
         {
-            get { return "OOPS, YOU'RE SHORT ON " + MibeTecDisplayName.ToUpper(); }
+            get { return "OOPS, YOU'RE SHORT ON " + MibeTecDisplayName?.ToUpper(); }
         }
         public List<TipButtonModel> Buttons { get; set; }
     }

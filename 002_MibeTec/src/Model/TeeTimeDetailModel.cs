@@ -198,8 +198,8 @@ namespace MibeTec.Model
             if (this.NumberOfPlayers == 0)
             {
 				// Without an arbitrary size, the default is the largest offered group of four or
-				// fewer. If no such group exists, Max throws on the empty sequence.
-				this.NumberOfPlayers = result.ArbitrarySize ?? result.GetGroupSizes().Where(i => i <= 4).Max();
+				// fewer. If no such group exists, it stays 0 and the golfer picks one.
+				this.NumberOfPlayers = result.ArbitrarySize ?? result.GetGroupSizes().Where(i => i <= 4).DefaultIfEmpty().Max();
             }
 			this.TeeDateTime = result.TeeDateTime;
 			this.Amenities.Clear();
@@ -215,6 +215,7 @@ namespace MibeTec.Model
 				this.Adjustments.Add(new TeeTimeAdjustments { Name = adjustment.Name, Amount = adjustment.Amount });
 			}
 			this.OnPropertyChanged("Adjustments");
+			this.OnPropertyChanged("Total");
 			this.GreensFee = result.EffectivePrice;
 
 			this.HasAdjustments = this.Adjustments.Count > 0;
@@ -239,8 +240,8 @@ namespace MibeTec.Model
 		}
 
 		/// <summary>
-		/// The fee plus the sum of adjustments, for example 45 + (-5) + 2 = 42. Changes to
-		/// Adjustments alone raise no change notice for Total.
+		/// The fee plus the sum of adjustments, for example 45 + (-5) + 2 = 42. UpdateModel raises
+		/// its change notice when it refills Adjustments.
 		/// </summary>
 		public decimal Total
 		{

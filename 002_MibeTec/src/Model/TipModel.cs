@@ -201,7 +201,7 @@ namespace MibeTec.Model
         }
         public string OutOfCashMessage
         {
-            get { return "OOPS, YOU'RE SHORT ON " + MibeTecDisplayName.ToUpper(); }
+            get { return "OOPS, YOU'RE SHORT ON " + MibeTecDisplayName?.ToUpper(); }
         }
         public string PayButtonTitle
         {

@@ -32,9 +32,8 @@ namespace MibeTecAndroid
 
 			Log.Debug(TAG, "From: " + message.From);
 
-			// GetNotification() is null for data-only messages, so this line throws before the
-			// forwarding below.
-			Log.Debug(TAG, "Notification Message Body: " + message.GetNotification().Body);
+			// GetNotification() is null for data-only messages: they have no body to log or show.
+			Log.Debug(TAG, "Notification Message Body: " + message.GetNotification()?.Body);
 
 			// MyApp is only set once MainActivity has loaded the app. Until then, messages are
 			// logged and dropped.
@@ -44,7 +43,7 @@ namespace MibeTecAndroid
 				{
 					// The exception is logged at info level rather than rethrown, so a failing
 					// handler does not crash the service.
-					MibeTecDroid.MainActivity.MyApp.ReceiveNotification(message.GetNotification().Body, true);
+					MibeTecDroid.MainActivity.MyApp.ReceiveNotification(message.GetNotification()?.Body, message.GetNotification() != null);
 				}
 				catch (Exception ex)
 				{
