@@ -118,7 +118,8 @@ namespace MibeTec.Tests
 
 			Push("Course open");
 
-			Assert.Equal(("Notification", "Course open"), (((AlertArguments)app.Screen.Dialog).Title, ((AlertArguments)app.Screen.Dialog).Message));
+			var alert = Assert.IsType<AlertArguments>(app.Screen.Dialog);
+			Assert.Equal(("Notification", "Course open"), (alert.Title, alert.Message));
 			app.Screen.Answer("Cancel");
 			Assert.IsType<AccountSetup>(app.Screen.Page);
 		}
