@@ -137,7 +137,7 @@ namespace ELMEREN.MibeTec.Models
         /// </summary>
         public static Error GetValidationError(IEnumerable<ValidationResult> validationErrors)
         {
-            var e = new Error { Number = 4, Description = "Validation Error" };
+            var e = new Error { Number = ValidationError.Number, Description = ValidationError.Description };
             var errors = validationErrors.SelectMany(v => v.MemberNames, (v, vf) => new { field = vf, error = v.ErrorMessage });
 
             var valErrors = from de in errors
@@ -158,7 +158,7 @@ namespace ELMEREN.MibeTec.Models
         /// </summary>
         public static Error GetUserCantMakeReservation(string Message)
         {
-            return new Error { Number = 27, Description = Message };
+            return new Error { Number = UserCantMakeReservation.Number, Description = Message };
         }
 
 

@@ -25,12 +25,10 @@ namespace ELMEREN.MibeTec.Models
         public Error Error { 
             get 
             {
-                GetHashCode();
                 return _error; 
             }
             set 
             {
-                GetHashCode();
                 _error = value; 
             }
         }
