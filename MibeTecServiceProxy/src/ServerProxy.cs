@@ -86,8 +86,8 @@ namespace MibeTecServiceProxy
                            select ce.Key;
             foreach (var remove in toRemove)
             {
-                CacheableResponseBase outOn;
-                Cache.TryRemove(remove, out outOn);
+                CacheableResponseBase removed;
+                Cache.TryRemove(remove, out removed);
             }
         }
 
@@ -254,8 +254,7 @@ namespace MibeTecServiceProxy
         public async Task<ResetCustomerPasswordResponse> ResetPassword(string EmailAddress)
         {
             var request = new ResetCustomerPasswordRequest {EmailAddress = EmailAddress};
-            var response = await GetResponse<ResetCustomerPasswordResponse>("customer", "ResetCustomerPassword", request);
-            return response;
+            return await GetResponse<ResetCustomerPasswordResponse>("customer", "ResetCustomerPassword", request);
         }
 
         public async Task<PaymentConfirmationResponse> Payment(decimal Amount, decimal TipAmount, decimal? Latitude, decimal? Longitude, string Notes)
@@ -317,22 +316,19 @@ namespace MibeTecServiceProxy
         public async Task<PendingReloadOrderResponse> BuildReloadOrder(ReloadAmount Amount)
         {
             var request = new BuildReloadOrderRequest {Amount = Amount};
-            var response = await GetResponse<PendingReloadOrderResponse>("customer", "BuildReloadOrder", request);
-            return response;
+            return await GetResponse<PendingReloadOrderResponse>("customer", "BuildReloadOrder", request);
         }
 
         public async Task<PendingReloadOrderResponse> AddReloadPromoCode(int OrderId, string PromoCode)
         {
             var request = new AddReloadPromoRequest {OrderId = OrderId, PromoCode = PromoCode};
-            var response = await GetResponse<PendingReloadOrderResponse>("customer", "AddReloadPromo", request);
-            return response;
+            return await GetResponse<PendingReloadOrderResponse>("customer", "AddReloadPromo", request);
         }
 
         public async Task<PendingReloadOrderResponse> RemoveReloadPromoCode(int OrderId, int ProductPromoCodeCustomerId)
         {
             var request = new RemoveReloadPromoRequest {OrderId = OrderId, PromoCodeCustomerId = ProductPromoCodeCustomerId};
-            var response = await GetResponse<PendingReloadOrderResponse>("customer", "RemoveReloadPromo", request);
-            return response;
+            return await GetResponse<PendingReloadOrderResponse>("customer", "RemoveReloadPromo", request);
         }
 
         public  async Task<ReloadConfirmationResponse> ReloadCheckout(int OrderId, PaymentSource source, decimal? Latitude, decimal? Longitude)
@@ -369,8 +365,7 @@ namespace MibeTecServiceProxy
         public  async Task<ResponseBase> UpdateCustomerPassword(string CurrentPassword, string NewPassword)
         {
             var request = new UpdateCustomerPasswordRequest {CurrentPassword = CurrentPassword, NewPassword = NewPassword};
-            var response = await GetResponse<ResponseBase>("customer", "UpdateCustomerPassword", request);
-            return response;
+            return await GetResponse<ResponseBase>("customer", "UpdateCustomerPassword", request);
         }
 
         public async Task<ResponseBase> UpdateCustomer(CustomerInfo info)
@@ -579,8 +574,7 @@ namespace MibeTecServiceProxy
                 var validate = Validate(request);
                 if (validate.Number == Error.ValidationError.Number)
                 {
-                    var validateresponse = new U { Error = validate };
-                    return validateresponse;
+                    return new U { Error = validate };
                 }
 
                 var result = await WebJson.PostJsonAsync(url, request, MessageHandler);
@@ -602,8 +596,7 @@ namespace MibeTecServiceProxy
             catch (Exception ex)
             {
                 var displayError = OnError(ex, AlertOnError);
-                var errorOnlyResponse = new U { Error = displayError };
-                return errorOnlyResponse;
+                return new U { Error = displayError };
             }
         }
 
