@@ -36,9 +36,6 @@ namespace TestNav.Droid
 
             ActionBar actionBar = ((Activity)Context).ActionBar;
 
-            var titleTextView = actionBar.TitleFormatted; // Find the action bar title/label
-
-
             // The icon slot is kept but filled with a transparent colour drawable. ActionBar is
             // null in activities without one, which would throw here.
             actionBar.SetIcon(new ColorDrawable(Xamarin.Forms.Color.Transparent.ToAndroid())); // replace it with an empty icon

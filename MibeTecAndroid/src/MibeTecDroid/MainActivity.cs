@@ -90,8 +90,6 @@ namespace MibeTecDroid
 			global::Xamarin.Forms.Forms.Init(this, bundle);
 			AdvancedTimer.Forms.Plugin.Droid.AdvancedTimerImplementation.Init();
 
-			var defaultLoc = PCLStorage.FileSystem.Current;
-
 			// The resolver is global and can be set only once. A recreated activity reuses the
 			// first container rather than registering again.
 			if (!Resolver.IsSet)
