@@ -8,7 +8,7 @@ namespace MibeTec
 	/// <summary>
 	/// Ways back out of a multi-page flow.
 	/// </summary>
-	public static class INavigationHelpers
+	public static class NavigationHelpers
 	{
 		/// <summary>
 		/// The page a flow returns to when it ends with BackToPage, e.g. the checkout that sent

@@ -60,7 +60,7 @@ namespace MibeTec
         {
             // Records this page so the Reload flow knows where to pop back to after the balance is
             // topped up.
-            INavigationHelpers.PopToPage = this;
+            NavigationHelpers.PopToPage = this;
             await Navigation.PushAsync(new Reload());
         }
 

@@ -106,7 +106,7 @@ namespace MibeTec
 
 		async void ReloadButton_Clicked (object sender, EventArgs e)
 		{
-			INavigationHelpers.PopToPage = this;
+			NavigationHelpers.PopToPage = this;
 			await Navigation.PushAsync (new Reload ());
 		}
 

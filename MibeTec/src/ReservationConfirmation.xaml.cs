@@ -101,7 +101,7 @@ namespace MibeTec
 			// An error number of 0 means the cancel succeeded.
 			if (response.Error.Number == 0) {
 				await this.DisplayAlert("Reservation Cancelled", "Your reservation has been cancelled", "OK");
-				INavigationHelpers.BackToRoot (Navigation);
+				NavigationHelpers.BackToRoot (Navigation);
 			} else {
 				await this.DisplayErrors (response.Error);
 			}
@@ -111,7 +111,7 @@ namespace MibeTec
 
 		void CloseButton_Clicked (object sender, EventArgs e)
 		{
-			INavigationHelpers.BackToRoot (this.Navigation);
+			NavigationHelpers.BackToRoot (this.Navigation);
 		}
 
 		void GoBack ()

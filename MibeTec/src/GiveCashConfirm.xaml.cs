@@ -57,7 +57,7 @@ namespace MibeTec
 
             await this.DisplayAlert("Success", "MibeTec has been sent!", "OK");
             _model.IsWaiting = false;
-            INavigationHelpers.BackToRoot(this.Navigation);
+            NavigationHelpers.BackToRoot(this.Navigation);
         }
 
         protected override void OnAppearing()

@@ -41,7 +41,7 @@ namespace MibeTec
 			// buy mibetec
 			var reload = new Reload();
 			reload.IsGift = true;
-			INavigationHelpers.PopToPage = this;
+			NavigationHelpers.PopToPage = this;
 			await Navigation.PushAsync(reload);
 		}
 		void GiveModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -109,7 +109,7 @@ namespace MibeTec
 
         private async void ReloadButton_Clicked(object sender, EventArgs e)
         {
-            INavigationHelpers.PopToPage = this;
+            NavigationHelpers.PopToPage = this;
             await Navigation.PushAsync(new Reload());
         }
 
