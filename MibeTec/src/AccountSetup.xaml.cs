@@ -48,7 +48,7 @@ namespace MibeTec
             {
                 //Register the device first
                 var device = Resolver.Resolve<IDevice>();
-                var deviceAssignGuid = Global.Instance.ServiceProxy.DeviceId;
+                var deviceId = Global.Instance.ServiceProxy.DeviceId;
 
                 DeviceRegisterResponse lastResponse;
                 // Loops until the service answers with error number 0; a null response or any
@@ -56,10 +56,10 @@ namespace MibeTec
                 // it. There is no attempt limit.
                 do
                 {
-                    lastResponse = await Global.Instance.ServiceProxy.RegisterDevice(deviceAssignGuid, device.Manufacturer, device.Name, device.FirmwareVersion, Session.MySession.PushToken ?? "");
+                    lastResponse = await Global.Instance.ServiceProxy.RegisterDevice(deviceId, device.Manufacturer, device.Name, device.FirmwareVersion, Session.MySession.PushToken ?? "");
                     if (lastResponse != null && lastResponse.Error.Number == 0)
                     {
-                        Session.MySession.RegisteredDeviceId = deviceAssignGuid;
+                        Session.MySession.RegisteredDeviceId = deviceId;
                     }
                     else
                     {

@@ -24,7 +24,7 @@ namespace MibeTec
 
             // PushNext is async void, so nothing here awaits it or sees its exceptions, and the
             // button is not disabled while a request runs.
-            NextButton.Command = (ICommand)new Command(this.PushNext);
+            NextButton.Command = new Command(this.PushNext);
 
             TapGestureRecognizer tap = new TapGestureRecognizer()
             {

@@ -31,9 +31,9 @@ namespace MibeTec
 			// Set before the push so the OnAppearing that runs on return knows a card was just
 			// added.
 			RunningPopup = true;
-			AddNewCard a = new AddNewCard();
-			a.OnSave = r => this.UpdateCreditCard(r.CreditCardInfo);
-			Navigation.PushAsync(a);
+			AddNewCard addCardPage = new AddNewCard();
+			addCardPage.OnSave = r => this.UpdateCreditCard(r.CreditCardInfo);
+			Navigation.PushAsync(addCardPage);
 		}
 
 		protected async override void OnAppearing ()

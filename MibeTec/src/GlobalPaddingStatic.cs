@@ -16,7 +16,7 @@ namespace MibeTec
         /// <param name="page">Page.</param>
         public static void ApplyPadding(this ContentPage page)
         {
-            // Skipped once the flag is set, but this method never sets it itself.
+            // Skipped once the padding is set, which the first call does below.
             if (GlobalValues.Current.PagePaddingSet == false)
             {
                 Thickness pad = page.On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();

@@ -64,9 +64,9 @@ namespace MibeTec
             // appending duplicates.
             this.myModel.MemberPrograms.Clear();
 
-            foreach (MemberProgramsSummary simpleFee in response.MemberPrograms)
+            foreach (MemberProgramsSummary program in response.MemberPrograms)
             {
-                this.myModel.MemberPrograms.Add(new MibeTec.Model.MemberProgramsSummaryModel { Id = simpleFee.Id, Name = simpleFee.Name, MemberCode = simpleFee.MemberCode, MemberNumber = simpleFee.MemberNumber });
+                this.myModel.MemberPrograms.Add(new MibeTec.Model.MemberProgramsSummaryModel { Id = program.Id, Name = program.Name, MemberCode = program.MemberCode, MemberNumber = program.MemberNumber });
             }
 
             //Check to see if that returned nothing, and display error if so

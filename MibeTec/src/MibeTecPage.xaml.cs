@@ -197,7 +197,7 @@ namespace MibeTec
 			if (!trans.FromCache || !isInitialized) {
 
 
-				IEnumerable<TransactionsDetailModel> buildT = trans.Transactions.Select (t => new TransactionsDetailModel () {
+				IEnumerable<TransactionsDetailModel> transactionModels = trans.Transactions.Select (t => new TransactionsDetailModel () {
 					Amount = t.Amount,
 					CollectedBy = t.CollectedBy,
 					GiftBuddy = t.GiftBuddy,
@@ -211,7 +211,7 @@ namespace MibeTec
 
 
 				_model.Transactions.Clear ();
-				_model.Transactions.AddRange (buildT);
+				_model.Transactions.AddRange (transactionModels);
 			}
 
 			// With no rows the list and its label are hidden.

@@ -82,7 +82,7 @@ namespace MibeTec
 			myModel.IsWaiting = true;
 			// The position is whatever the last refresh obtained; if the lookup timed out or
 			// failed, both coordinates go out as null and the payment still proceeds.
-			var response = await Global.Instance.ServiceProxy.Payment (myModel.AmountDue, myModel.TipAmount, (decimal?)latitude, (decimal?)longitude, "");
+			var response = await Global.Instance.ServiceProxy.Payment (myModel.AmountDue, myModel.TipAmount, latitude, longitude, "");
 			myModel.IsWaiting = false;
 
 			if (response.Error != Error.None) {

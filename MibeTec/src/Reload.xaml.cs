@@ -47,7 +47,7 @@ namespace MibeTec
 				if(ReloadModel.SelectedAmount == null) {
 					NextButton.IsEnabled = false;
 					Color buttonColor = Color.Gray;
-					if(Device.RuntimePlatform == "iOS")
+					if(Device.RuntimePlatform == Device.iOS)
 						buttonColor = Color.FromHex("DDDDDD");
 					NextButton.BackgroundColor = buttonColor;
 				}
@@ -60,7 +60,6 @@ namespace MibeTec
 
 		void Balance_SizeChanged (object sender, EventArgs e)
 		{
-			double balanceHeight = BalanceText.Height;
 		}
 
 		async void NextButtonClicked (object sender, EventArgs e)

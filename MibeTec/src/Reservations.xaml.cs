@@ -85,14 +85,14 @@ namespace MibeTec
             // Rebuild from scratch so repeat appearances don't duplicate rows.
             myModel.Reservations.Clear();
 
-            foreach (var comp in result.Reservations)
+            foreach (var reservation in result.Reservations)
             {
                 myModel.Reservations.Add(new ReservationSummaryModel()
                 {
-                    Id = comp.Id,
-                    NumberOfPlayers = comp.NumberOfPlayers,
-                    TeeTimeTeeDateTime = comp.TeeTimeTeeDateTime,
-                    TotalAmount = comp.TotalAmount
+                    Id = reservation.Id,
+                    NumberOfPlayers = reservation.NumberOfPlayers,
+                    TeeTimeTeeDateTime = reservation.TeeTimeTeeDateTime,
+                    TotalAmount = reservation.TotalAmount
                 });
             }
 

@@ -20,11 +20,11 @@ namespace MibeTec
             // directly.
             this.BindingContext = MyModel;
             SignInButton.Command = new Command(PushSignIn);
-            TapGestureRecognizer side = new TapGestureRecognizer{ Command = new Command(PushSignUp) };
-            SignUpLink.GestureRecognizers.Add(side);
+            TapGestureRecognizer signUpTap = new TapGestureRecognizer{ Command = new Command(PushSignUp) };
+            SignUpLink.GestureRecognizers.Add(signUpTap);
 
-            TapGestureRecognizer forgotP = new TapGestureRecognizer { Command = new Command(ForgotPassword) };
-            lblForgotPassword.GestureRecognizers.Add(forgotP);
+            TapGestureRecognizer forgotPasswordTap = new TapGestureRecognizer { Command = new Command(ForgotPassword) };
+            lblForgotPassword.GestureRecognizers.Add(forgotPasswordTap);
         }
 
         async void ForgotPassword()

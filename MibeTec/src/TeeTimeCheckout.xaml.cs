@@ -148,11 +148,11 @@ namespace MibeTec
         /// Promos and rewards are removed through the same service call, keyed by the reservation
         /// and the item's Id.
         /// </summary>
-        private async void RemovePromo(TeeTimePromos PromoCode) {
+        private async void RemovePromo(TeeTimePromos promo) {
             myModel.IsWaiting = true;
 
             PendingReservationResponse resp = 
-                await Global.Instance.ServiceProxy.RemovePromoCode(this.resvResponse.ReservationId, PromoCode.Id);
+                await Global.Instance.ServiceProxy.RemovePromoCode(this.resvResponse.ReservationId, promo.Id);
             
             // On failure the current reservation response is kept and the waiting state is cleared
             // here, because RefreshData is not reached.

@@ -113,7 +113,6 @@ namespace MibeTec
             listTime.HeightRequest = 20 * myModel.StartTimes.Count;
             listAdjustments.HeightRequest = 20 * myModel.Adjustments.Count;
 
-            var items = new System.Collections.Generic.List<View>();
             // Columns and children are cleared together so a refresh with fewer player buttons
             // leaves no empty columns behind.
             grid.ColumnDefinitions.Clear();
@@ -132,8 +131,6 @@ namespace MibeTec
                 button.SetBinding(Button.TextColorProperty, "TextColor");
                 button.CommandParameter = button.Text;
                 button.Command = myModel.PlayerCommand;
-
-                items.Add(button);
 
                 // Each button gets its own absolute column of its width plus 10, so the row
                 // scrolls horizontally instead of squeezing.

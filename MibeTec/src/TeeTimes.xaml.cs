@@ -47,7 +47,6 @@ namespace MibeTec
         protected override async void OnAppearing()
         {
             GlobalPaddingStatic.ApplyPadding(this);
-            Navigation.NavigationStack.ToList();
             base.OnAppearing();
             myDatePicker.Padding = GlobalValues.Current.PagePadding;
             // The picker is shown only while choosing a date and hidden again on every return to
@@ -59,10 +58,7 @@ namespace MibeTec
 
         private async void ChangeDay(int days)
         {
-            var teeDate = _model.TeeDate;
-            var newDate = teeDate.AddDays(days);
-
-            await GetTeeTimes(newDate);
+            await GetTeeTimes(_model.TeeDate.AddDays(days));
             // Runs after the await because the Prev arrow depends on the model's TeeDate, which
             // only changes once the new times are applied.
             SetPrevVisible();

@@ -90,8 +90,8 @@ namespace MibeTec
 				});
 			}
 
-			// An empty result shows the "No Transactions" label, which line 69 hides on each
-			// refresh.
+			// An empty result shows the "No Transactions" label, which each successful refresh
+			// hides again before it fills the list.
 			if (myModel.Transactions.Count == 0)
 			{
                 stkError.IsVisible = true;

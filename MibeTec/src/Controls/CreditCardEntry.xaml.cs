@@ -159,10 +159,10 @@ namespace MibeTec.Controls
 
         private void ExpYear_TextChanged(object sender, TextChangedEventArgs e)
         {
-            int m;
-            if (int.TryParse(ExpYear.Text, out m))
+            int year;
+            if (int.TryParse(ExpYear.Text, out year))
             {
-                myModel.ExpYear = m;
+                myModel.ExpYear = year;
 
             }
             if (ExpYear.Text != null && ExpYear.Text.Length == 2)

@@ -40,7 +40,7 @@ namespace MibeTec.Controls
             GestureRecognizers.Add(panGesture);
             GestureRecognizers.Add(tapGesture);
         }
-        private bool processingsswipe
+        private bool processingSwipe
         {
             get;
             set;
@@ -51,9 +51,9 @@ namespace MibeTec.Controls
         {
             // Every pan update sets this flag. A tap that arrives while it is set is taken as the
             // end of a pan, and the flag is cleared instead of raising Tapped.
-            if (processingsswipe)
+            if (processingSwipe)
             {
-                processingsswipe = false;
+                processingSwipe = false;
                 return;
             }
             OnTapped();
@@ -61,7 +61,7 @@ namespace MibeTec.Controls
 
         void PanGesture_PanUpdated(object sender, PanUpdatedEventArgs e)
         {
-            processingsswipe = true;
+            processingSwipe = true;
             if (e.StatusType == GestureStatus.Started)
             {
                 // Totals reset at each new pan so a previous gesture cannot tilt the direction.
@@ -70,7 +70,7 @@ namespace MibeTec.Controls
             }
             if (e.StatusType == GestureStatus.Running)
             {
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     // Only iOS raises ScrollUpdated. Y is negated, so dragging upward reports a
                     // positive offset.
@@ -86,7 +86,7 @@ namespace MibeTec.Controls
                 // same way as a completed one.
                 if (totalMovement == 0 || System.Math.Abs(totalMovement) < System.Math.Abs(totalScrolled))
                 {
-                    processingsswipe = false;
+                    processingSwipe = false;
                     return;
                 }
                 ProcessSwipe();
@@ -96,7 +96,7 @@ namespace MibeTec.Controls
         void ProcessSwipe()
         {
             // The swipe is done, so the next tap is a tap of its own.
-            processingsswipe = false;
+            processingSwipe = false;
             // Negative sideways movement means a left swipe and positive means a right swipe.
             if (totalMovement < 0)
             {

@@ -72,12 +72,12 @@ namespace MibeTec.Model
         /// <summary>
         /// The parent model is required: IsSelected walks its list and sets its NextEnabled.
         /// </summary>
-        public ReloadAmount(ReloadModel baseModel) : base()
+        public ReloadAmount(ReloadModel parentModel) : base()
         {
-            BaseModel = baseModel;
+            ParentModel = parentModel;
         }
 
-        private ReloadModel BaseModel { get; set; }
+        private ReloadModel ParentModel { get; set; }
 
         public decimal Price
         {
@@ -119,16 +119,16 @@ namespace MibeTec.Model
                     // item already selected and leave it.
                     if (IsSelected)
                     {
-                        foreach (ReloadAmount amt in BaseModel.ReloadAmounts)
+                        foreach (ReloadAmount amt in ParentModel.ReloadAmounts)
                         {
                             if (amt != this)
                                 amt.IsSelected = false;
                         }
-                        BaseModel.NextEnabled = true;
+                        ParentModel.NextEnabled = true;
                     }
                     // Overrides the line above, so deselecting the only selected offer disables
                     // Next.
-                    BaseModel.NextEnabled = BaseModel.ReloadAmounts.Any(a => a.IsSelected);
+                    ParentModel.NextEnabled = ParentModel.ReloadAmounts.Any(a => a.IsSelected);
 
                     OnPropertyChanged("IsSelected");
                 }

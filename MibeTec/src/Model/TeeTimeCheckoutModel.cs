@@ -59,9 +59,9 @@ namespace MibeTec.Model
             this.NumberOfPlayers = result.NumberOfPlayers;
             this.TeeDateTime = result.TeeTimeTeeDateTime;
             Amenities.Clear();
-            foreach (var i in result.Amenities)
+            foreach (var amenity in result.Amenities)
             {
-                Amenities.Add(new TeeTimeAmenity { Description = i });
+                Amenities.Add(new TeeTimeAmenity { Description = amenity });
             }
             OnPropertyChanged("Amenities");
             this.HasAmenities = Amenities.Count > 0;
@@ -69,17 +69,17 @@ namespace MibeTec.Model
             Adjustments.Clear();
                 // Adjustments from display groups, promo codes and add-ons are merged into one
                 // list in that order. Promo entries use the code as their name.
-                foreach (var i in result.AdjustmentsByDisplayGroup)
+                foreach (var adjustment in result.AdjustmentsByDisplayGroup)
                 {
-                    Adjustments.Add(new TeeTimeAdjustments { Name = i.Name, Amount = i.Amount });
+                    Adjustments.Add(new TeeTimeAdjustments { Name = adjustment.Name, Amount = adjustment.Amount });
                 }
-                foreach (var i in result.AdjustmentsByPromoCode)
+                foreach (var adjustment in result.AdjustmentsByPromoCode)
                 {
-                    Adjustments.Add(new TeeTimeAdjustments { Name = i.PromoCodeCode, Amount = i.TotalAmount });
+                    Adjustments.Add(new TeeTimeAdjustments { Name = adjustment.PromoCodeCode, Amount = adjustment.TotalAmount });
                 }
-                foreach (var i in result.AddOnAdjustmentsWithBreakout)
+                foreach (var adjustment in result.AddOnAdjustmentsWithBreakout)
                 {
-                    Adjustments.Add(new TeeTimeAdjustments { Name = i.Name, Amount = i.Total });
+                    Adjustments.Add(new TeeTimeAdjustments { Name = adjustment.Name, Amount = adjustment.Total });
                 }
             this.HasAdjustments = Adjustments.Count > 0;
             OnPropertyChanged("Adjustments");
@@ -88,11 +88,11 @@ namespace MibeTec.Model
             GreensFeeAmount = result.GreensFeeAmount;
             GreensFeeAmountPerPlayer = result.GreensFeeAmoutPerPlayer;
             StartTimes.Clear();
-            foreach (var i in result.StartTimes)
+            foreach (var startTime in result.StartTimes)
             {
                 StartTimes.Add(new TeeTimeStartTime {
-                    PlayerCount = i.Players,
-                    StartTime = i.Time
+                    PlayerCount = startTime.Players,
+                    StartTime = startTime.Time
                 });
             }
             OnPropertyChanged("StartTimes");

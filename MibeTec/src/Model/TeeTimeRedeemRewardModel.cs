@@ -20,13 +20,13 @@ namespace MibeTec.Model
 		{
 			RewardPromos.Clear();
 
-            var rewardPrograms = from rpr in resvResponse.RewardPrograms
+            var rewardOptions = from rpr in resvResponse.RewardPrograms
                                from rp in rpr.Promotions
                                  select new TeeTimeRewardOptionModel { Code = rp.Code, Description = rp.Description, Id = rp.Id, Name = rp.Name, Cost = rp.Cost, IsDisabled = rpr.Balance < rp.Cost, TextColor = (rpr.Balance < rp.Cost) ? "#FF999999" : "White" };
 
             // The query is built into a list first, so no collection change happens while the
             // query is still being read.
-            foreach (var x in rewardPrograms.ToList())
+            foreach (var x in rewardOptions.ToList())
 			{
 			    RewardPromos.Add(x);
 			}
